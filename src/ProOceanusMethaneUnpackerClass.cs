@@ -1,0 +1,27 @@
+using System;
+using System.IO;
+
+namespace UnpackerV3
+{
+	/// <summary>
+	/// Pro Oceanus methane files are already text. They are copied, not decoded.
+	/// </summary>
+	public class ProOceanusMethaneUnpackerClass : GenericUnpackerClass
+	{
+	//	constructor
+		public ProOceanusMethaneUnpackerClass() : base("Pro Oceanus Methane Logger", "H")
+		{
+			DoUnpackFile	+= new UnpackFileCallback(MyUnpackFile);
+		}
+		public bool MyUnpackFile(URAO urao, String FullFileSpec, String FileName, String srcFolder, String dstFolder, String prefix, String separator, bool humanreadable)
+		{
+			String		outFilename	= Path.Combine(dstFolder, prefix + FileName);
+			// ToUpper runs first so ".dat" in any case matches; the whole output path ends up in
+			// upper case.
+			outFilename				= outFilename.ToUpper().Replace(".DAT", ".TXT");
+			// An existing output file is overwritten.
+			File.Copy(FullFileSpec, outFilename, true);
+			return true;
+		}
+	}
+}
