@@ -221,7 +221,7 @@ namespace UnpackerV3
 
                 // The charge log adds one to the total only when it was found, which matches the
                 // single step the worker runs for it.
-                AplChargeLogExists = AplUnpacker.GetChargeLogFile(urao, gSrcFolder);
+                AplChargeLogExists = IrqUnpacker.GetChargeLogFile(urao, gSrcFolder);
                 if (AplChargeLogExists)
                     FileCount += 1;
             }

@@ -12,7 +12,7 @@ namespace UnpackerV3
         protected UnpackProfilesCallback DoUnpackProfiles;
 
         public string LastError;
-        string gDstFolder;
+        protected string gDstFolder;
         string gSrcFolder;
         public string[] FileList;
         string gSearchMask = "X0??????.D??";
