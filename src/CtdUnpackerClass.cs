@@ -304,7 +304,7 @@ namespace UnpackerV3
 
             string chpre = "STPDHMM";
 
-            ruskinFile.Write("\n");
+            ruskinFile.Write("{\n");
             ruskinFile.Write("    \"fileVersion\": \"1.0\",\n");
             ruskinFile.Write("    \"instrumentModel\": \"RBR XRX-620\",\n");
             ruskinFile.Write("    \"instrumentFirmwareVersion\": \"6.60\",\n");
@@ -318,7 +318,7 @@ namespace UnpackerV3
                 ruskinFile.Write("                {\n");
                 // Channel keys are taken one letter per channel from chpre, so chpre needs at
                 // least RBR_CHANNELS characters. With 7 channels there are exactly enough.
-                ruskinFile.Write("                    \"key\": \"" + "\n" + chpre[(i - 1)] + "\",\n");
+                ruskinFile.Write("                    \"key\": \"" + chpre[(i - 1)] + "\",\n");
 
                 for (int k = 1; k <= RBR_COEFFICIENTS; k++)
                 {

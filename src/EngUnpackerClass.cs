@@ -149,20 +149,20 @@ namespace UnpackerV3
                     string FixedFileName = prefix + "E" + Profile.ToString("D7") + ".TXT"; ;
                     LastError += "  Creating output file " + FixedFileName + "\r\n";
                     swOutputData = new StreamWriter(System.IO.Path.Combine(dstFolder, FixedFileName), false);
-                    // The tag log is reopened for every profile; it appends unless deletetagfile
-                    // is set, in which case each profile overwrites it and the header is
-                    // rewritten.
-                    swOutputTags = new StreamWriter(System.IO.Path.Combine(dstFolder, prefix + "TIMETAGS.TXT"), !deletetagfile);
+                    // The tag log is reopened for every profile and appended to, except for the
+                    // first profile of the first file, which starts it anew with its header.
+                    bool firstTag = deletetagfile && i == 0;
+                    swOutputTags = new StreamWriter(System.IO.Path.Combine(dstFolder, prefix + "TIMETAGS.TXT"), !firstTag);
 
                     if (urao.UseSmartEngFile)
                         {
                         LastError += "  Unpacking Smart Engineering file " + FullFileSpec + "\r\n";
-                        retVal = UnpackSmartEngFileProfiles(ref urao, ref fsInput, ref swOutputData, ref swOutputTags, Profile, humanreadable, separator, deletetagfile);
+                        retVal = UnpackSmartEngFileProfiles(ref urao, ref fsInput, ref swOutputData, ref swOutputTags, Profile, humanreadable, separator, firstTag);
                         }
                     else
                         {
                         LastError += "  Unpacking Engineering file " + FullFileSpec + "\r\n";
-                        retVal = UnpackEngFileProfiles(ref urao, ref fsInput, ref swOutputData, ref swOutputTags, Profile, humanreadable, separator, deletetagfile);
+                        retVal = UnpackEngFileProfiles(ref urao, ref fsInput, ref swOutputData, ref swOutputTags, Profile, humanreadable, separator, firstTag);
                         }
 
                     swOutputData.Flush();

@@ -136,7 +136,7 @@ namespace UnpackerV3
             outFile.WriteLine();
             outFile.WriteLine("Dive Zero:");
             outFile.WriteLine("Dive duration        " + Converter.DurationString(sched.ZProfile.DiveTime).PadLeft(16));
-            outFile.WriteLine("CheckStopInterval    " + sched.Profile[0].CheckStopInterval.ToString("D2").PadLeft(16));
+            outFile.WriteLine("CheckStopInterval    " + sched.ZProfile.CheckStopInterval.ToString("D2").PadLeft(16));
             outFile.WriteLine("ShallowPLim          " + sched.ZProfile.ShallowPLim.ToString("F1").PadLeft(16));
             outFile.WriteLine("DeepPLim             " + sched.ZProfile.DeepPLim.ToString("F1").PadLeft(16));
             outFile.WriteLine("ShallowEBar          " + sched.ZProfile.ShallowEBar.ToString("F1").PadLeft(16));

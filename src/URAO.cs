@@ -576,6 +576,10 @@ namespace UnpackerV3 {
             // Seven channels is the non-XR-620 reading. ParseRBR lowers it to 3 only when the file
             // marks it and the version supports it.
             RBRChannels = 7;            // 3.1.7
+            // Parse_430, Parse_440 and Parse_500 set these for the versions that have the fields.
+            SupportsSB41HasDox = false;
+            SupportsSB52HasDox = false;
+            SupportsRBRChannels = false;
 
             ID_Tag = "";                // 0x12
             MooringID = "";             // 0x2A
@@ -2597,9 +2601,9 @@ namespace UnpackerV3 {
 
                 wrt.WriteLine(" FSI EM        CTD        " + EnabledStr(HasFSI_EMCTD).PadLeft(32));
                 wrt.WriteLine(" SeaBird 41CP  CTD        " + EnabledStr(HasSeaBird_41CP).PadLeft(32));
-                wrt.WriteLine("   SeaBird 41CP Has Dox   " + (HasSeaBird_41CP ? SB41HasDox.ToString().PadLeft(32) : notUsed));
+                wrt.WriteLine("   SeaBird 41CP Has Dox   " + (HasSeaBird_41CP && SupportsSB41HasDox ? SB41HasDox.ToString().PadLeft(32) : notUsed));
                 wrt.WriteLine(" SeaBird 52MP  CTD        " + EnabledStr(HasSeaBird_52MP).PadLeft(32));
-                wrt.WriteLine("   SeaBird 52MP Has Dox   " + (HasSeaBird_52MP ? SB52HasDox.ToString().PadLeft(32) : notUsed));
+                wrt.WriteLine("   SeaBird 52MP Has Dox   " + (HasSeaBird_52MP && SupportsSB52HasDox ? SB52HasDox.ToString().PadLeft(32) : notUsed));
                 wrt.WriteLine(" RBRLogger                " + EnabledStr(HasRBRLogger).PadLeft(32));
                 wrt.WriteLine(" Spare1        CTD        " + EnabledStr(HasSpareCTD1).PadLeft(32));
                 wrt.WriteLine();
