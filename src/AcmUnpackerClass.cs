@@ -226,9 +226,9 @@ namespace UnpackerV3
 
                 inFile = new FileStream(FullFileSpec, FileMode.Open);
 
-                // One input file holds ProfilesPerFileSet consecutive profiles. Each is written to
-                // its own output, and the first failure stops the remaining profiles.
-                for (int fileIndex = 0; fileIndex < urao.ProfilesPerFileSet; fileIndex++)
+                // One input file holds ProfilesPerFileSet consecutive profiles, 0 meaning one. Each
+                // is written to its own output, and the first failure stops the remaining profiles.
+                for (int fileIndex = 0; fileIndex < Math.Max(urao.ProfilesPerFileSet, 1); fileIndex++)
                 {
                     int profileNumber = baseProfileNumber + fileIndex;
                     // Characters 9-11 are the extension, so the name must be at least 12
@@ -334,7 +334,7 @@ namespace UnpackerV3
 
                 inFile = new FileStream(FullFileSpec, FileMode.Open);
 
-                for (int fileIndex = 0; fileIndex < urao.ProfilesPerFileSet; fileIndex++)
+                for (int fileIndex = 0; fileIndex < Math.Max(urao.ProfilesPerFileSet, 1); fileIndex++)
                 {
                     int profileNumber = baseProfileNumber + fileIndex;
                     string outputFileName = prefix + "A" + profileNumber.ToString("D7") + ".P20";
@@ -406,7 +406,7 @@ namespace UnpackerV3
                 int baseProfileNumber = Convert.ToInt32(FileName.Substring(1, 7));
                 inFile = new FileStream(FullFileSpec, FileMode.Open);
 
-                for (int fileIndex = 0; fileIndex < urao.ProfilesPerFileSet; fileIndex++)
+                for (int fileIndex = 0; fileIndex < Math.Max(urao.ProfilesPerFileSet, 1); fileIndex++)
                 {
                     int profileNumber = baseProfileNumber + fileIndex;
 
@@ -1771,11 +1771,10 @@ namespace UnpackerV3
 
                 int j;
 
-                // Every vel entry reads the same offset v, because v is never advanced inside this
-                // loop.
                 for (j = 0; j < ncols; j++)
                 {
                     vel[j] = Converter.GetLittleEndianShort(rawData, v);
+                    v += 2;
                 }
                 // Two bytes are skipped for a checksum before the amplitude bytes.
                 v += 2; /* skip checksum in processing */
@@ -1827,12 +1826,12 @@ namespace UnpackerV3
                     for (j = 0; j < ad.Beams; j++)
                     {
                         sbyte tmpbyte = amp[j * ad.Cells + i];
-                        sb.Append(separator + tmpbyte.ToString("D1").PadLeft(padVel) + separator);
+                        sb.Append(separator + tmpbyte.ToString("D1").PadLeft(padVel));
                     }
                     for (j = 0; j < ad.Beams; j++)
                     {
                         sbyte tmpbyte = cor[j * ad.Cells + i];
-                        sb.Append(separator + tmpbyte.ToString("D1").PadLeft(padVel) + separator);
+                        sb.Append(separator + tmpbyte.ToString("D1").PadLeft(padVel));
                     }
                     outFile.WriteLine(Convert.ToString(sb));
                 }
@@ -1979,13 +1978,11 @@ namespace UnpackerV3
                         outFile.WriteLine("* Power Level = " + adr.PowerLevel.ToString("D1"));//Not in SuiteIS
                         outFile.WriteLine("* nColumns = 29");
                         outFile.WriteLine("* nRows = --------");
-                        // This reads StreamWriter's private charPos field by reflection, because
-                        // it is the only way to find where "* nRows = --------" sits in the
-                        // buffer. Subtracting 10 steps back over the dashes (8) and the line break
-                        // (2), so the dashes can be overwritten later. This works only while
-                        // nothing has been flushed yet, because charPos counts buffered characters
-                        // and not the stream position.
-                        scrTxtPos = (int)typeof(StreamWriter).GetField("charPos", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(outFile) - 10;
+                        // After a flush the stream position is just past "* nRows = --------";
+                        // stepping back over the line break and the 8 dashes finds where the row
+                        // count is written later.
+                        outFile.Flush();
+                        scrTxtPos = outFile.BaseStream.Position - outFile.NewLine.Length - 8;
                         outFile.WriteLine("* Profile = " + profile.ToString("D1"));
                         outFile.WriteLine();
 
@@ -2263,7 +2260,8 @@ namespace UnpackerV3
                         outFile.WriteLine("* Power Level = NaN");//Not in SuiteIS
                         outFile.WriteLine("* nColumns = 29");
                         outFile.WriteLine("* nRows = --------");
-                        scrTxtPos = (int)typeof(StreamWriter).GetField("charPos", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(outFile) - 10;
+                        outFile.Flush();
+                        scrTxtPos = outFile.BaseStream.Position - outFile.NewLine.Length - 8;
                         outFile.WriteLine("* Profile = " + profile.ToString("D1"));
                         outFile.WriteLine();
 
@@ -2295,12 +2293,10 @@ namespace UnpackerV3
                     }
 
                     isFirst = false;
-                    // nRows also counts the all-zero terminating record, because the increment
-                    // comes before the isReadOperationSuccessful check.
-                    nRows++;
 
                     if (isReadOperationSuccessful)
                     {
+                        nRows++;
                         sb.Length = 0;
                         if (adr.Selection[(int)SelectionMapping.Time] == 1)
                             sb.Append((adr.Month.ToString("D2") + "-" + adr.Day.ToString("D2") + "-" + adr.Year.ToString("D4") + " " + adr.Hour.ToString("D2") + ":" + adr.Minute.ToString("D2") + ":" + adr.Second.ToString("D2") + ".000").PadLeft(padTime));
