@@ -13,10 +13,8 @@ namespace UnpackerV3
 		/// </summary>
 		public bool MyUnpackFileFluoro(URAO urao, string FullFileSpec, string FileName, string srcFolder, string dstFolder, string prefix, string separator, bool humanreadable)
 		{
-			string FixedFileName = System.IO.Path.Combine(dstFolder, prefix + FileName);
-			// The whole path is uppercased, so the destination folder and prefix are uppercased
-			// too.
-			FixedFileName = FixedFileName.ToUpper().Replace(".DAT", ".TXT");
+			// The file name and prefix are uppercased; the destination folder is kept as it is.
+			string FixedFileName = System.IO.Path.Combine(dstFolder, (prefix + FileName).ToUpper().Replace(".DAT", ".TXT"));
 
 			System.IO.File.Copy(FullFileSpec, FixedFileName, true);
 			return true;

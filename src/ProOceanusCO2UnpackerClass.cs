@@ -15,10 +15,9 @@ public class ProOceanusCO2UnpackerClass : GenericUnpackerClass
 		}
 		public bool MyUnpackFileCO2(URAO urao, String FullFileSpec, String FileName, String srcFolder, String dstFolder, String prefix, String separator, bool humanreadable)
 		{
-			String		outFilename	= Path.Combine(dstFolder, prefix + FileName);
-			// ToUpper runs first so ".dat" in any case matches; the whole output path ends up in
+			// ToUpper runs first so ".dat" in any case matches; only the file name ends up in
 			// upper case.
-			outFilename				= outFilename.ToUpper().Replace(".DAT", ".TXT");
+			String		outFilename	= Path.Combine(dstFolder, (prefix + FileName).ToUpper().Replace(".DAT", ".TXT"));
 			// An existing output file is overwritten.
 			File.Copy(FullFileSpec, outFilename, true);
 			return true;

@@ -454,7 +454,7 @@ namespace UnpackerV3
                 FilesFound = (WetlabsSeaOwlFileList != null) ? WetlabsSeaOwlFileList.Length : 0;
                 LogActivity(logFile, "Wetlabs SeaOwl ", RunningFileCount, urao.ProfileCount, FilesFound);
             }
-            else if (!urao.HasWetlabsCstar)
+            else if (!urao.HasSeaOwl)
                 logFile.WriteLine("  No Wetlabs SeaOwl in configuration - skipping any SeaOwl files");
             else
                 logFile.WriteLine("  Skipping any SeaOwl Files");

@@ -27,6 +27,8 @@ namespace UnpackerV3
         public int GetFileList(bool enabled, string srcFolder)
         {
 
+            if (!enabled)
+                return 0;
             try
             {
                 // Subfolders are searched too. Any error, such as a missing folder, returns 0 and
