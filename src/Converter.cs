@@ -95,7 +95,7 @@ namespace UnpackerV3
 		{
 			TimeSpan span = TimeSpan.FromSeconds(seconds);
 			string hms = span.Hours.ToString("D2") + ":" + span.Minutes.ToString("D2") + ":" + span.Seconds.ToString("D2");
-			return span.Days != 0 ? span.Days.ToString("D1") + " " + hms : hms;
+			return span.Days != 0 ? span.Days.ToString("D3") + " " + hms : hms;
 		}
 		// As DurationString, with milliseconds after the seconds.
 		public static string msDurationString(int milliseconds)

@@ -12,6 +12,10 @@ namespace UnpackerV3
     {
         public int ExitCode = 0;
 
+        /// <summary>
+        /// SOURCE and DESTINATION from the command line, or null when the window is used by hand.
+        /// </summary>
+        private string[] CommandLine;
         private UnpackerClass Unpacker;
         private UnpackStatusDialog StatusDialog;
         private MRU SrcMRU = new MRU("Source");
@@ -33,6 +37,8 @@ namespace UnpackerV3
         public UnpackerDialog(string[] args)
         {
             InitializeComponent();
+            if (args.Length == 2)
+                CommandLine = args;
 
             Unpacker = new UnpackerClass();
             Unpacker.DoneUnpacking += new UnpackerClass.DoneUnpackingDelegate(OnDoneUnpacking);
@@ -154,10 +160,34 @@ namespace UnpackerV3
         private void OnDoneUnpacking()
         {
             buttonUnpack.Enabled = true;
+            if (CommandLine != null)
+            {
+                ExitCode = Unpacker.HadErrors ? 1 : 0;
+                Close();
+            }
         }
 
+        /// <summary>
+        /// A command-line run unpacks as soon as the window is shown and closes when done.
+        /// </summary>
         private void UnpackerDialog_Shown(object sender, EventArgs e)
         {
+            if (CommandLine == null)
+                return;
+            string error = CheckFolders(CommandLine[0], CommandLine[1]);
+            if (error != null)
+            {
+                Console.WriteLine(error);
+                ExitCode = 1;
+                Close();
+                return;
+            }
+            comboBoxSrcFolder.Text = CommandLine[0];
+            comboBoxDstFolder.Text = CommandLine[1];
+            checkBoxCloseWhenDone.Checked = true;
+            checkBoxCloseIfErrors.Checked = true;
+            ReadSourceFolder(CommandLine[0]);
+            StartUnpack(CommandLine[0], CommandLine[1]);
         }
 
         private void buttonUnpack_Click(object sender, EventArgs e)
