@@ -107,5 +107,114 @@ namespace UnpackerV3.Tests
             Assert.False(bio.UnpackFile(urao, file, "B0000005.DAT", src, dst, "", ",", false));
             Assert.Contains("End of file reached in profile 6 after 3 records", bio.LastError);
         }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void SunaFramesOfBothVersions(bool v2)
+        {
+            urao.HasSatlanticSUNA2 = v2;
+            Bytes b = new Bytes().Long(v2 ? 632 : 511).Text("SNA0123", 10);
+            if (v2)
+                b.Long(2024065).Double(10.5).Float(25f).Zeros(16).Short(7).Short(8).Raw(3, 0).Zeros(512 + 72).Raw(0xAB);
+            else
+                b.Float(12.5f).Float(25f).Zeros(16).Long(99).Zeros(16).Short(7).Short(8).Zeros(452).Raw(0xAB);
+            b.Zeros(v2 ? 633 : 511).OnOff(1);
+            b.WriteTo(Path.Combine(src, "N0000001.DAT"));
+            SunaUnpackerClass suna = new SunaUnpackerClass();
+
+            string file = suna.GetFileList(src, URAO.DefaultSUNAFileFilter5).Single();
+            urao.ProfilesPerFileSet = 0;
+            Assert.True(suna.UnpackFile(urao, file, "N0000001.DAT", src, dst, "", ",", false), suna.LastError);
+            string line = Lines(dst, "N0000001.TXT").Single();
+            Assert.StartsWith(v2 ? "SNA0123,2024065,10.500000,25.000000," : "SNA0123,12.500,25.000000,", line);
+            Assert.EndsWith("0xAB", line);
+        }
+
+        [Fact]
+        public void MotionPackProfiles()
+        {
+            Bytes b = new Bytes();
+            for (int p = 0; p < 2; p++)
+            {
+                b.Short(56).Time(TestData.T0.AddSeconds(p));
+                for (int k = 1; k <= 13; k++)
+                    b.Float(k + p);
+                b.Time(TestData.T0).Zeros(52).OnOff(p);
+            }
+            b.WriteTo(Path.Combine(src, "M0000007.DAT"));
+            MotionPackUnpackerClass mp = new MotionPackUnpackerClass();
+
+            string file = mp.GetFileList(src).Single();
+            Assert.True(mp.UnpackFile(urao, file, "M0000007.DAT", src, dst, "", ",", false), mp.LastError);
+            Assert.Equal("03/05/2024 10:20:31,2.00,3.0,4.0,5.0,6.0,7.00,8.00,9.00,10.00,11.000,12.000,13.000,14.000",
+                Lines(dst, "M0000008.TXT").Single());
+        }
+
+        [Fact]
+        public void CstarProfile()
+        {
+            new Bytes().Short(14).Short(1234).Short(4000).Short(3000).Short(1000).Float(0.125f).Short(555)
+                .Zeros(14).OnOff(1).WriteTo(Path.Combine(src, "T0000001.DAT"));
+            WetlabsCstarUnpackerClass cstar = new WetlabsCstarUnpackerClass();
+
+            string file = cstar.GetFileList(src).Single();
+            urao.ProfilesPerFileSet = 0;
+            Assert.True(cstar.UnpackFile(urao, file, "T0000001.DAT", src, dst, "", ",", false), cstar.LastError);
+            Assert.Equal("1234,4000,3000,1000,0.125,555", Lines(dst, "T0000001.TXT").Single());
+        }
+
+        [Fact]
+        public void SeaOwlProfile()
+        {
+            Bytes b = new Bytes().Text("SEAOWL-0001", 14).Time(TestData.T0);
+            for (int k = 1; k <= 13; k++)
+                b.Short(k);
+            b.Zeros(30).OnOff(1).WriteTo(Path.Combine(src, "W0000001.DAT"));
+            WetlabsSeaOwlUnpackerClass owl = new WetlabsSeaOwlUnpackerClass();
+
+            string file = owl.GetFileList(src).Single();
+            urao.ProfilesPerFileSet = 0;
+            Assert.True(owl.UnpackFile(urao, file, "W0000001.DAT", src, dst, "", ",", false), owl.LastError);
+            Assert.Equal("03/05/2024 10:20:30,1,2,3,4,5,6,7,8,9,10,11,12,13", Lines(dst, "W0000001.TXT").Single());
+        }
+
+        /// <summary>
+        /// The text instruments are copied; only the file name is upper-cased, so a destination
+        /// with lower-case letters is found. Switched off, they count no files.
+        /// </summary>
+        [Fact]
+        public void TextInstrumentFilesAreCopied()
+        {
+            string lower = Path.Combine(dst, "run.data");
+            Directory.CreateDirectory(lower);
+            GenericUnpackerClass[] copiers = { new FluoroProbeUnpackerClass(), new ProOceanusCO2UnpackerClass(), new ProOceanusMethaneUnpackerClass() };
+            foreach (string letter in new[] { "F", "O", "H" })
+                File.WriteAllText(Path.Combine(src, letter + "0000001.DAT"), letter + " readings\r\n");
+
+            foreach (GenericUnpackerClass copier in copiers)
+            {
+                Assert.Equal(0, copier.GetFileList(false, src));
+                Assert.Equal(1, copier.GetFileList(true, src));
+                string name = Path.GetFileName(copier.FileList[0]);
+                Assert.True(copier.UnpackFile(urao, copier.FileList[0], name, src, lower, "p", ",", false));
+                Assert.Equal(name[0] + " readings\r\n", TestData.Read(lower, "P" + name.Replace(".DAT", ".TXT")));
+            }
+        }
+
+        [Fact]
+        public void IrqExceptionLog()
+        {
+            new Bytes().Time(TestData.T0).Short(0).Time(TestData.T0.AddSeconds(5)).Short(4).Time(TestData.T0).Short(42)
+                .WriteTo(Path.Combine(src, "IRQ_XCPT.LOG"));
+            IrqUnpackerClass irq = new IrqUnpackerClass();
+
+            Assert.True(irq.UnpackIrqLog(urao, src, dst, "", false));
+            Assert.Equal(new[] {
+                " 03/05/2024 10:20:30  Log file creation time.",
+                " 03/05/2024 10:20:35  Unattended system reset by watchdog.",
+                " 03/05/2024 10:20:30  Unknown exception [42]" }, Lines(dst, "IRQ_XCPT.TXT"));
+            Assert.False(irq.UnpackIrqLog(urao, dst, dst, "", false));
+        }
     }
 }
