@@ -18,6 +18,8 @@ namespace UnpackerV3.Tests
 
         public Bytes Raw(params byte[] b) { ms.Write(b, 0, b.Length); return this; }
         public Bytes Short(int v) { return Raw((byte)(v >> 8), (byte)v); }
+        public Bytes LE16(int v) { return Raw((byte)v, (byte)(v >> 8)); }
+        public Bytes LE32(int v) { return LE16(v).LE16(v >> 16); }
         public Bytes Long(long v) { return Raw((byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v); }
         public Bytes U24(int v) { return Raw((byte)(v >> 16), (byte)(v >> 8), (byte)v); }
         public Bytes Float(float v) { byte[] b = BitConverter.GetBytes(v); Array.Reverse(b); return Raw(b); }
