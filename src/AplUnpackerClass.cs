@@ -41,7 +41,11 @@ namespace UnpackerV3
 				LastError				= "Error creating output file";
 				outFile					= new StreamWriter(Path.Combine(dstFolder, prefix + "ICM_CLOG.TXT"), false);
 				LastError				= "Success";
-				WriteHeader(outFile, separator, humanreadable);
+				if (humanreadable)
+				{
+					outFile.WriteLine(Header(separator));
+					outFile.WriteLine();
+				}
 				byte[]	src				= new byte[CHARGER_RECORDSIZE];
 				res						= true;
 				while (inFile.Position < inFile.Length)
@@ -66,59 +70,18 @@ namespace UnpackerV3
 				outFile.Close();
 			return res;
 		}
-	//	unpack one profile of a charger file
+	//	unpack one profile of a charger file, a record with no readings ends it
 		private bool UnpackProfiles(ref URAO urao, ref FileStream inFile, ref StreamWriter outFile, int profile, String separator, bool humanreadable)
 		{
-			byte[]	src		= new byte[CHARGER_RECORDSIZE];
-			int		records	= 0;
-			if (humanreadable)
-			{
-				outFile.WriteLine();
-				outFile.WriteLine();
-				outFile.WriteLine(" Profile " + profile.ToString("D1"));
-				outFile.WriteLine();
-			}
-			WriteHeader(outFile, separator, humanreadable);
-
-			if (inFile.Read(src, 0, 2) != 2 || Converter.GetShort(src, 0) != CHARGER_RECORDSIZE)
-			{
-				LastError	+= "  Error reading from charger file - BytesInRecord incorrect!\r\n";
-				return false;
-			}
-			while (inFile.Read(src, 0, CHARGER_RECORDSIZE) == CHARGER_RECORDSIZE)
-			{
-			//	a record with no readings ends the profile, the on and off times follow
-				if (Converter.GetFloat(src, 4) == 0.0f && Converter.GetFloat(src, 8) == 0.0f)
-				{
-					if (inFile.Read(src, 0, 8) != 8)
-						break;
-					DateTime	tmOn	= Converter.GetTime_t(src, 0);
-					DateTime	tmOff	= Converter.GetTime_t(src, 4);
-					if (humanreadable)
-					{
-						outFile.WriteLine("\r\n Profile " + profile.ToString("D1"));
-						outFile.WriteLine("  Inductive charger turned on at "  + Converter.DateString(tmOn));
-						outFile.WriteLine("  Inductive charger turned off at " + Converter.DateString(tmOff));
-					}
-					Helper.SaveSensorTimes(gDstFolder, "INDUCTIVE CHARGER", profile, tmOn, tmOff);
-					return true;
-				}
-				outFile.WriteLine(RecordString(src, separator, humanreadable));
-				records++;
-			}
-			if (humanreadable)
-				outFile.Write("\r\n End of file reached\r\n");
-			LastError	+= "  End of file reached in profile " + profile.ToString("D1") + " after " + records.ToString("D1") + " records\r\n";
-			return false;
+			return UnpackRecords(inFile, outFile, profile, CHARGER_RECORDSIZE, "INDUCTIVE CHARGER", Header(separator), humanreadable,
+				src => Converter.GetFloat(src, 4) == 0.0f && Converter.GetFloat(src, 8) == 0.0f,
+				src => RecordString(src, separator, humanreadable));
 		}
-	//	column header, human readable output only
-		private static void WriteHeader(StreamWriter outFile, String separator, bool humanreadable)
+	//	column header of human readable output
+		private static string Header(String separator)
 		{
-			if (!humanreadable)
-				return;
 			bool	wantPAD	= separator == " ";
-			outFile.WriteLine(("Time").PadLeft(wantPAD ? 21 : 1) + separator + ("Volts").PadLeft(wantPAD ? 8 : 1) + separator + ("Amps").PadLeft(wantPAD ? 8 : 1));
-			outFile.WriteLine();
+			return ("Time").PadLeft(wantPAD ? 21 : 1) + separator + ("Volts").PadLeft(wantPAD ? 8 : 1) + separator + ("Amps").PadLeft(wantPAD ? 8 : 1);
 		}
 	//	one charger record as a text line
 		private static string RecordString(byte[] src, String separator, bool humanreadable)

@@ -136,6 +136,57 @@ namespace UnpackerV3
         }
 
 
+
+        /// <summary>
+        /// Reads one profile laid out as the sensor files lay it out: a 2-byte record size, the
+        /// records, a record that isNull marks as the last, then the sensor's on and off times.
+        /// Each other record becomes one line. False on a wrong record size or at the end of the
+        /// file, with LastError saying where it stopped.
+        /// </summary>
+        protected bool UnpackRecords(FileStream inFile, StreamWriter outFile, int profile, int recordSize, string sensor, string header, bool humanreadable, Func<byte[], bool> isNull, Func<byte[], string> line)
+        {
+            byte[] src = new byte[recordSize];
+            int records = 0;
+            if (humanreadable)
+            {
+                outFile.WriteLine();
+                outFile.WriteLine();
+                outFile.WriteLine(" Profile " + profile.ToString("D1"));
+                outFile.WriteLine();
+                outFile.WriteLine(header);
+                outFile.WriteLine();
+            }
+            if (inFile.Read(src, 0, 2) != 2 || Converter.GetShort(src, 0) != recordSize)
+            {
+                LastError += "  Error reading from " + sensor + " file - BytesInRecord incorrect!\r\n";
+                return false;
+            }
+            while (inFile.Read(src, 0, recordSize) == recordSize)
+            {
+                if (isNull(src))
+                {
+                    byte[] times = new byte[8];
+                    if (inFile.Read(times, 0, 8) != 8)
+                        break;
+                    DateTime tmOn = Converter.GetTime_t(times, 0);
+                    DateTime tmOff = Converter.GetTime_t(times, 4);
+                    if (humanreadable)
+                    {
+                        outFile.WriteLine("\r\n Profile " + profile.ToString("D1"));
+                        outFile.WriteLine("  " + sensor + " turned on at " + Converter.DateString(tmOn));
+                        outFile.WriteLine("  " + sensor + " turned off at " + Converter.DateString(tmOff));
+                    }
+                    Helper.SaveSensorTimes(gDstFolder, sensor, profile, tmOn, tmOff);
+                    return true;
+                }
+                outFile.WriteLine(line(src));
+                records++;
+            }
+            if (humanreadable)
+                outFile.Write("\r\n End of file reached\r\n");
+            LastError += "  End of file reached in profile " + profile.ToString("D1") + " after " + records.ToString("D1") + " records\r\n";
+            return false;
+        }
     }
     public class Helper
     {
