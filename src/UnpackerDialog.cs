@@ -106,9 +106,11 @@ namespace UnpackerV3
         /// </summary>
         private string CheckFolders(string src, string dst)
         {
-            if (src == "" || !Directory.Exists(src))
+            if (src == "" || dst == "")
+                return "Please choose a source and a destination folder.";
+            if (!Directory.Exists(src))
                 return "The source folder \"" + src + "\" does not exist.";
-            if (dst == "" || !Directory.Exists(dst))
+            if (!Directory.Exists(dst))
                 return "The destination folder \"" + dst + "\" does not exist.";
             return null;
         }
