@@ -136,7 +136,6 @@ namespace UnpackerV3
         }
 
 
-
         /// <summary>
         /// Reads one profile laid out as the sensor files lay it out: a 2-byte record size, the
         /// records, a record that isNull marks as the last, then the sensor's on and off times.
