@@ -35,9 +35,20 @@ namespace UnpackerV3.Tests
     {
         public static readonly DateTime T0 = new DateTime(2024, 3, 5, 10, 20, 30);
 
+        /// <summary>
+        /// The folders of one test run, removed at the start of the next.
+        /// </summary>
+        private static readonly string Root = Path.Combine(Path.GetTempPath(), "unpackerv3-tests");
+
+        static TestData()
+        {
+            if (Directory.Exists(Root))
+                Directory.Delete(Root, true);
+        }
+
         public static string NewFolder()
         {
-            string path = Path.Combine(Path.GetTempPath(), "unpackerv3-" + Guid.NewGuid().ToString("N"));
+            string path = Path.Combine(Root, Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(path);
             return path;
         }
