@@ -224,7 +224,7 @@ namespace UnpackerV3
                 // LastError.
                 int baseProfileNumber = Convert.ToInt32(FileName.Substring(1, 7));
 
-                inFile = new FileStream(FullFileSpec, FileMode.Open);
+                inFile = new FileStream(FullFileSpec, FileMode.Open, FileAccess.Read);
 
                 // One input file holds ProfilesPerFileSet consecutive profiles, 0 meaning one. Each
                 // is written to its own output, and the first failure stops the remaining profiles.
@@ -332,7 +332,7 @@ namespace UnpackerV3
                 LastError = LastError + "  Opening input file\r\n";
                 int baseProfileNumber = Convert.ToInt32(FileName.Substring(1, 7));
 
-                inFile = new FileStream(FullFileSpec, FileMode.Open);
+                inFile = new FileStream(FullFileSpec, FileMode.Open, FileAccess.Read);
 
                 for (int fileIndex = 0; fileIndex < Math.Max(urao.ProfilesPerFileSet, 1); fileIndex++)
                 {
@@ -404,7 +404,7 @@ namespace UnpackerV3
             {
                 LastError += "  Opening input file\r\n";
                 int baseProfileNumber = Convert.ToInt32(FileName.Substring(1, 7));
-                inFile = new FileStream(FullFileSpec, FileMode.Open);
+                inFile = new FileStream(FullFileSpec, FileMode.Open, FileAccess.Read);
 
                 for (int fileIndex = 0; fileIndex < Math.Max(urao.ProfilesPerFileSet, 1); fileIndex++)
                 {
@@ -422,8 +422,8 @@ namespace UnpackerV3
 
                     success = UnpackProfilesFromNobskaMavs(ref inFile, ref outFile, ref binFile, profileNumber, separator, humanreadable);
 
-                    try { binFile.Flush(); binFile.Close(); binFile.Dispose(); binFile = null; } catch { }
-                    try { outFile.Flush(); outFile.Close(); outFile.Dispose(); outFile = null; } catch { }
+                    binFile.Flush(); binFile.Close(); binFile.Dispose(); binFile = null;
+                    outFile.Flush(); outFile.Close(); outFile.Dispose(); outFile = null;
 
                     if (success == false)
                         break;
@@ -439,6 +439,7 @@ namespace UnpackerV3
             }
 
             try { if (inFile != null) { inFile.Close(); inFile.Dispose(); inFile = null; } } catch { }
+            try { if (binFile != null) { binFile.Close(); binFile.Dispose(); binFile = null; } } catch { }
             try { if (outFile != null) { outFile.Flush(); outFile.Close(); outFile.Dispose(); outFile = null; } } catch { }
 
             return success;
@@ -696,6 +697,15 @@ namespace UnpackerV3
                     headings += "VPAB".PadLeft(padVPAB) + separator + "VPCD".PadLeft(padVPCD) + separator + "VPEF".PadLeft(padVPEF) + separator + "VPGH".PadLeft(padVPGH);
 
                 outFile.WriteLine("\r\n" + headings + "\r\n");
+            }
+
+            // With no field switched on a reading has no bytes, so the data cannot be stepped through
+            if (rLength == 0 && numBytesLeft > 8)
+            {
+                if (humanreadable == true)
+                    outFile.Write("\r\n Error occurred reading from file\r\n");
+                LastError += "  Error reading from 3DACM file - no fields are switched on\r\n";
+                return false;
             }
 
             // Process the data
@@ -2762,11 +2772,10 @@ namespace UnpackerV3
 
                 us = Converter.GetLittleEndianUShort(src, j);
                 j += 2;
-                // Cells and CoordSystem are both masked from the same word and the two masks
-                // overlap in bits 4-5, so CoordSystem is not shifted down. For example, us =
-                // 0x3014 gives Cells = 20, CoordSystem = 0x10 and Beams = 3.
-                Cells = Convert.ToInt32(us & 0x3F);
-                CoordSystem = Convert.ToInt32(us & 0x30);
+                // Cells are bits 0-9 of the word and CoordSystem bits 10-11. For example, us =
+                // 0x3814 gives Cells = 20, CoordSystem = 2 and Beams = 3.
+                Cells = Convert.ToInt32(us & 0x3FF);
+                CoordSystem = Convert.ToInt32((us >> 10) & 0x3);
                 // Beams comes from the top 4 bits of the word, so it ranges from 0 to 15.
                 Beams = Convert.ToInt32(us >> 12);
 

@@ -72,6 +72,7 @@ namespace UnpackerV3
 
             FileStream inFile = null;
             StreamWriter outFile = null;
+            StreamWriter ruskinFile = null;
 
             gSrcFolder = srcFolder;
             gDstFolder = dstFolder;
@@ -85,7 +86,7 @@ namespace UnpackerV3
                 // file name, which must be numeric. That is the "C0??????" pattern used in
                 // GetFileList.
                 int fileset = Convert.ToInt32(FileName.Substring(1, 7));
-                inFile = new FileStream(FullFileSpec, FileMode.Open);
+                inFile = new FileStream(FullFileSpec, FileMode.Open, FileAccess.Read);
                 // A configured value of 0 profiles per set is treated as 1, so at least one output
                 // file is always made.
                 int profilesperset = urao.ProfilesPerFileSet;
@@ -107,7 +108,7 @@ namespace UnpackerV3
                     {
                         string ruskinFileName = prefix + "C" + fileno.ToString("D7") + ".MLHEX";
 
-                        StreamWriter ruskinFile = new StreamWriter(Path.Combine(dstFolder, ruskinFileName), false);
+                        ruskinFile = new StreamWriter(Path.Combine(dstFolder, ruskinFileName), false);
 
                         LastError += "  Unpacking RBR LOGGER CTD File\r\n";
 
@@ -162,6 +163,19 @@ namespace UnpackerV3
                     outFile.Close();
                     outFile.Dispose();
                     outFile = null;
+                }
+            }
+            catch
+            {
+            }
+            try
+            {
+                if (ruskinFile != null)
+                {
+                    ruskinFile.Flush();
+                    ruskinFile.Close();
+                    ruskinFile.Dispose();
+                    ruskinFile = null;
                 }
             }
             catch
@@ -388,7 +402,7 @@ namespace UnpackerV3
                         outFile.WriteLine("TIMESTAMP: " + ((char)calbytes[3]).ToString() + ((char)calbytes[4]).ToString() + ((char)calbytes[5]).ToString() + " " + timestampdata[0].ToString("D2") + "/" + timestampdata[1].ToString("D2") + "/" + timestampdata[2].ToString("D2") + " " + timestampdata[3].ToString("D2") + ":" + timestampdata[4].ToString("D2") + ":" + timestampdata[5].ToString("D2"));
 
                         // add to ruskin file...
-                        for (int j = 0; j < 9; j++)
+                        for (int j = 0; j < 12; j++)
                             ruskinFile.Write(calbytes[j].ToString("X2"));
                     }
 

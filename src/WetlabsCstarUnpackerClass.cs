@@ -114,7 +114,7 @@ namespace  UnpackerV3
                 // T0001234.D01 gives 1234; a name shorter than eight characters throws and is
                 // caught below.
                 Int32 Startprofile = Convert.ToInt32(FileName.Substring(1, 7));
-                inFile = new FileStream(FullFileSpec, FileMode.Open);
+                inFile = new FileStream(FullFileSpec, FileMode.Open, FileAccess.Read);
 
                 // One input file can hold several consecutive profiles; zero is treated as one.
                 int nCstars = urao.ProfilesPerFileSet;
@@ -236,8 +236,8 @@ namespace  UnpackerV3
             // Determine first record size.
             /////////////////////////////////////////////////////////////////
             inFile.Read(Buffer, 0, 2);
-            // Each record is preceded by a 2-byte length. Only the first one is read here, and the
-            // loop keeps checking this same value rather than reading a new one for each record.
+            // Each record is preceded by a 2-byte length. The first one is read here, and each
+            // following one after its record.
             BytesInRecord = Converter.GetShort(Buffer, 0);
 
 
@@ -326,6 +326,9 @@ namespace  UnpackerV3
 
                 outFile.WriteLine(Convert.ToString(stb));
                 NofRecords++;
+
+                inFile.Read(Buffer, 0, 2);
+                BytesInRecord = Converter.GetShort(Buffer, 0);
             }
 
             /////////////////////////////////////////////////////////////////

@@ -134,7 +134,7 @@ namespace UnpackerV3
                 // The seven digits after the leading letter give the first profile number; a name
                 // shorter than eight characters throws and is caught below.
                 Int32 Startprofile = Convert.ToInt32(FileName.Substring(1, 7));
-                inFile = new FileStream(FullFileSpec, FileMode.Open);
+                inFile = new FileStream(FullFileSpec, FileMode.Open, FileAccess.Read);
 
                 // One input file can hold several consecutive profiles; zero is treated as one.
                 int nSeaOwls = urao.ProfilesPerFileSet;
@@ -298,7 +298,14 @@ namespace UnpackerV3
                 /////////////////////////////////////////////////////////////////
                 // Read a record
                 /////////////////////////////////////////////////////////////////
-                inFile.Read(Buffer, 0, WETLABSSEAOWL_BINARY_RECORDSIZE);
+                if (inFile.Read(Buffer, 0, WETLABSSEAOWL_BINARY_RECORDSIZE) < WETLABSSEAOWL_BINARY_RECORDSIZE)
+                {
+                    if (humanreadable)
+                        outFile.Write("\r\n End of file reached\r\n");
+                    Done = true;
+                    Error = true;
+                    break;
+                }
  
                 seaowlr.FromByteArray(ref Buffer);
 

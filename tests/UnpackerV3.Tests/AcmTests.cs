@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace UnpackerV3.Tests
@@ -43,6 +44,13 @@ namespace UnpackerV3.Tests
             string[] lines = Unpack(URAO.ACM_FSI3D, 1, "A0000001.DAT", b, "A0000001.TXT");
             Assert.Equal("Sample rate: 0.0000 Hz", lines[0]);
             Assert.StartsWith("03-05-2024 10:20:30,123.50", lines[1]);
+
+            // With no field switched on, the data can't be stepped through: the profile fails.
+            new Bytes().Long(279 + 8 + 8).Zeros(279 + 8).OnOff(1).WriteTo(Path.Combine(src, "A0000001.DAT"));
+            AcmUnpackerClass acm = new AcmUnpackerClass();
+            Task<bool> run = Task.Run(() => acm.UnpackFile(new URAO { SelectedACM = URAO.ACM_FSI3D }, Path.Combine(src, "A0000001.DAT"), "A0000001.DAT", src, dst, "", ",", false));
+            Assert.True(run.Wait(10000), "The unpack did not end.");
+            Assert.False(run.Result);
         }
 
         [Fact]
@@ -81,7 +89,7 @@ namespace UnpackerV3.Tests
         {
             return b.Raw(0xA5, 10, 0x15, 0x10).LE16(72).LE16(0).LE16(0).Raw(3, 0).LE32(1234).LE16(0xFF)
                 .Raw(124, 2, 5, 10, 20, 30).LE16(0).LE16(15000).LE16(1550).LE32(10250).LE16(900).LE16(-15).LE16(25)
-                .LE16(0).LE16(0).LE16(0x1001).LE16(100).LE16(50).LE16(300).LE16(120).Zeros(12).LE16(0).LE16(1).LE16(0)
+                .LE16(0).LE16(0).LE16(0x1801).LE16(100).LE16(50).LE16(300).LE16(120).Zeros(12).LE16(0).LE16(1).LE16(0)
                 .Raw(0xFD, 0).Zeros(4).LE16(250).Raw(40, 90);
         }
 
@@ -94,6 +102,7 @@ namespace UnpackerV3.Tests
             string[] lines = Unpack(URAO.ACM_AQUADOPP2, 1, "A0000001.D01", b, "A0000001.TXT", true);
             Assert.Equal("* nRows = 2", lines.Single(l => l.StartsWith("* nRows")).Trim());
             Assert.Equal("* Profile = 1", lines.Single(l => l.StartsWith("* Profile")));
+            Assert.Equal("* Coord System = 02", lines.Single(l => l.StartsWith("* Coord System")));
             Assert.Equal(2, lines.Count(l => l.StartsWith("03-05-2024 10:20:30.000,15.5000,10.2500,90.0000,-1.5000,2.5000,") && l.Contains(",0.25000,")));
         }
 

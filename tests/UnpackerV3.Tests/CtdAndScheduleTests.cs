@@ -71,6 +71,7 @@ namespace UnpackerV3.Tests
             Assert.Equal("S", root.Element("channels").Element("channel1").Elements().Single().Element("key").Value);
             Assert.Equal("P", root.Element("channels").Element("channel3").Elements().Single().Element("key").Value);
             Assert.StartsWith("00010203040549", root.Element("data").Value);
+            Assert.EndsWith("2F00000054494D240305102030800000800000400000", root.Element("data").Value);
         }
 
         /// <summary>

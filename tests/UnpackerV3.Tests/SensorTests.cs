@@ -152,16 +152,18 @@ namespace UnpackerV3.Tests
         }
 
         [Fact]
-        public void CstarProfile()
+        public void CstarProfileWithALengthBeforeEachRecord()
         {
             new Bytes().Short(14).Short(1234).Short(4000).Short(3000).Short(1000).Float(0.125f).Short(555)
-                .Zeros(14).OnOff(1).WriteTo(Path.Combine(src, "T0000001.DAT"));
+                .Short(14).Short(1234).Short(4001).Short(3001).Short(1000).Float(0.25f).Short(556)
+                .Short(14).Zeros(14).OnOff(1).WriteTo(Path.Combine(src, "T0000001.DAT"));
             WetlabsCstarUnpackerClass cstar = new WetlabsCstarUnpackerClass();
 
             string file = cstar.GetFileList(src).Single();
             urao.ProfilesPerFileSet = 0;
             Assert.True(cstar.UnpackFile(urao, file, "T0000001.DAT", src, dst, "", ",", false), cstar.LastError);
-            Assert.Equal("1234,4000,3000,1000,0.125,555", Lines(dst, "T0000001.TXT").Single());
+            Assert.Equal(new[] { "1234,4000,3000,1000,0.125,555", "1234,4001,3001,1000,0.250,556" }, Lines(dst, "T0000001.TXT"));
+            Assert.Contains("Profile 1 C-STAR turned off at  03/05/2024 11:50:30", TestData.Read(dst, "SNSRTIME.TXT"));
         }
 
         [Fact]
@@ -175,7 +177,9 @@ namespace UnpackerV3.Tests
 
             string file = owl.GetFileList(src).Single();
             urao.ProfilesPerFileSet = 0;
-            Assert.True(owl.UnpackFile(urao, file, "W0000001.DAT", src, dst, "", ",", false), owl.LastError);
+            // A source that may only be read, as when another program holds it open for reading.
+            using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+                Assert.True(owl.UnpackFile(urao, file, "W0000001.DAT", src, dst, "", ",", false), owl.LastError);
             Assert.Equal("03/05/2024 10:20:30,1,2,3,4,5,6,7,8,9,10,11,12,13", Lines(dst, "W0000001.TXT").Single());
         }
 
