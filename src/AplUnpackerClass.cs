@@ -37,7 +37,7 @@ namespace UnpackerV3
 			try
 			{
 				LastError				= "Error opening input file";
-				inFile					= new FileStream(Path.Combine(srcFolder, "ICM_CLOG.LOG"), FileMode.Open);
+				inFile					= new FileStream(Path.Combine(srcFolder, "ICM_CLOG.LOG"), FileMode.Open, FileAccess.Read);
 				LastError				= "Error creating output file";
 				outFile					= new StreamWriter(Path.Combine(dstFolder, prefix + "ICM_CLOG.TXT"), false);
 				LastError				= "Success";

@@ -127,7 +127,7 @@ namespace UnpackerV3
                 // e.g. "E0000123.DAT" gives 123; a name shorter than eight characters or
                 // non-digits there throws and fails the whole file.
                 int fileProfile = Convert.ToInt32(FileName.Substring(1, 7));
-                fsInput = new FileStream(FullFileSpec, FileMode.Open);
+                fsInput = new FileStream(FullFileSpec, FileMode.Open, FileAccess.Read);
 
                 int ProfilesPerFileSet = urao.ProfilesPerFileSet;
                 // Zero means one profile per file, so the loop below always runs at least once.
@@ -141,6 +141,14 @@ namespace UnpackerV3
                 SetPadding(separator, humanreadable);
                 for (int i = 0; i < ProfilesPerFileSet; i++)
                     {
+                    // A file that ends before its set is full holds no more profiles.
+                    if (fsInput.Position == fsInput.Length)
+                        {
+                        LastError += "  End of file reached before profile " + (fileProfile + i).ToString("D1") + "\r\n";
+                        retVal = false;
+                        break;
+                        }
+
                     // One input file holds consecutive profiles read back to back from the same
                     // stream position, e.g. first profile 123 with three per set writes
                     // E0000123.TXT, E0000124.TXT and E0000125.TXT.

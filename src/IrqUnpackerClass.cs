@@ -46,7 +46,7 @@ namespace UnpackerV3
 				string		strSrcFullPath		= Path.Combine(srcFolder, strFileName);
 				// The open happens inside the try, so a missing log makes the method return false
 				// with LastError left at this message.
-				inFile							= new FileStream(strSrcFullPath, FileMode.Open);
+				inFile							= new FileStream(strSrcFullPath, FileMode.Open, FileAccess.Read);
 			//	create output file
 				LastError						= "Error creating output file";
 				string		strOutFilename		= prefix + "IRQ_XCPT.TXT";
@@ -56,8 +56,8 @@ namespace UnpackerV3
 				LastError	= "Success";
 				bool fEndFile	= false;
 				IrqXcptLogData	xdata				= new IrqXcptLogData();
-				// The loop stops only at exact end of stream or when a read fails. A short final
-				// record is still read and written, because Read does not check the byte count.
+				// The loop stops only at exact end of stream or when a read fails; a short final
+				// record fails the read.
 				while (!fEndFile)
 				{
 				//	test for end of file
@@ -81,9 +81,7 @@ namespace UnpackerV3
 			}
 			catch
 			{
-				// An exception returns at once and skips the close below, so the streams stay open
-				// until they are collected.
-				return false;
+				res			= false;
 			}
 		//	close streams and dispose them
 			if (inFile != null)

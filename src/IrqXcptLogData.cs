@@ -32,9 +32,9 @@ namespace UnpackerV3
 		//	read from the file
 			try
 			{
-				// The byte count returned is ignored. A short read leaves the unread bytes at
-				// zero, so a truncated record still decodes and Read returns true.
-				inFile.Read(src, 0, 6);
+				// A record cut short by the end of the file is not decoded.
+				if (inFile.Read(src, 0, 6) < 6)
+					return false;
 				//	convert to the data fields
 				timestamp	= Converter.GetTime_t(src, 0); 
 

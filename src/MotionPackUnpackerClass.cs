@@ -49,7 +49,7 @@ namespace UnpackerV3
 				// "M0001230.DAT" gives 1230, so profiles 1230, 1231 and so on follow.
 				Int32		offset	= Convert.ToInt32(FileName.Substring(1, 7));
 			//	open input file
-				inFile					= new FileStream(FullFileSpec, FileMode.Open);
+				inFile					= new FileStream(FullFileSpec, FileMode.Open, FileAccess.Read);
 			//	create output files
 				int			fps			= urao.ProfilesPerFileSet;
 				// A zero setting is treated as one profile per file.

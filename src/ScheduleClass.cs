@@ -83,6 +83,7 @@ namespace UnpackerV3
 				Pattern[i].FromByteArray(src, offs); offs += Pattern[i].Size;
 			}
 		//	schedule
+			Pattern[0].SetVersion(Info.MajorVer == 1);
 			offs		= old_offs + Pattern[0].Size * 12; 
 			Schedule.FromByteArray(src, offs); 
 			src		= null;

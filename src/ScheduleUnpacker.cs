@@ -76,7 +76,7 @@ namespace UnpackerV3
             }
             catch
             {
-                return false;
+                success = false;
             }
 
             if (outFile != null)

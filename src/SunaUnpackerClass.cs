@@ -80,7 +80,7 @@ namespace UnpackerV3
 		        // number. A non-numeric name throws and is reported in LastError.
 		        count = Convert.ToInt32(FileName.Substring(1,7));
 
-                inFile = new FileStream(FullFileSpec, FileMode.Open);
+                inFile = new FileStream(FullFileSpec, FileMode.Open, FileAccess.Read);
 
                 int profilesPerFileSet = urao.ProfilesPerFileSet;
                 // A setting of zero is treated as one profile per file.

@@ -367,6 +367,8 @@ namespace UnpackerV3 {
                     return "Smart EFile for Profiler V4.40+";
 				else if( SelectedEFile == 430 )
 					return "Smart EFile for Profiler V4.30+";
+                else if (SelectedEFile == 427)
+                    return "Smart EFile for Profiler V4.27+";
                 else if (SelectedEFile == 420)
                     return "Smart EFile for Profiler V4.20+";
                 else if (SelectedEFile == 417)
@@ -612,7 +614,11 @@ namespace UnpackerV3 {
                 // them.
                 short id = Initialized = Converter.GetShort(Src, 0);
                 LastError = "";
-                return Parse(id);
+                // A file that could not be parsed whole does not count as read.
+                bool parsed = Parse(id);
+                if (!parsed)
+                    Initialized = 0;
+                return parsed;
             }
             catch (Exception e) {
                 LastError = "Exception in Read - " + e.ToString();

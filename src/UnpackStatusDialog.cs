@@ -11,8 +11,8 @@ namespace UnpackerV3
         private string m_dstFolder;
 
         /// <summary>
-        /// This is written only by SetMissingFiles, which runs on the UI thread through Invoke, and
-        /// it is read in SetState on that same thread.
+        /// This is written by Reset and by SetMissingFiles, which runs on the UI thread through
+        /// Invoke, and it is read in SetState on that same thread.
         /// </summary>
         private int MissingFileCount;
 
@@ -47,6 +47,7 @@ namespace UnpackerV3
         {
             this.StopButton.Text = "Stop";
             this.toolStripStatusLabel.Text = "Preparing to unpack data...";
+            this.MissingFileCount = 0;
 
             this.labelResults.Visible = false;
             this.linkLabelViewErrorLog.Visible = false;

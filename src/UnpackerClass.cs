@@ -269,7 +269,7 @@ namespace UnpackerV3
 
             StopUnpackThread = false;
             UnpackThreadCompleted = false;
-            theThread = new System.Threading.Thread(UnpackThread);
+            theThread = new System.Threading.Thread(RunUnpackThread);
             theThread.Start();
 
             // The timer polls for completion every 500 ms on the UI thread. It is never turned on
@@ -322,6 +322,47 @@ namespace UnpackerV3
                 }
             }
 
+        }
+
+        /// <summary>
+        /// Runs UnpackThread. An exception that escapes it ends the run with an error: it is
+        /// written to the logs that are open, they are closed, and the run counts as completed.
+        /// </summary>
+        private static void RunUnpackThread()
+        {
+            try
+            {
+                UnpackThread();
+            }
+            catch (Exception e)
+            {
+                ErrorCount++;
+                Console.WriteLine("Unpacking stopped by an error: " + e.Message);
+                try
+                {
+                    if (logFile != null)
+                    {
+                        logFile.WriteLine("Unpacking stopped by an error: " + e.Message);
+                        logFile.Close();
+                        logFile = null;
+                    }
+                }
+                catch { }
+                try
+                {
+                    if (errFile != null)
+                    {
+                        errFile.WriteLine("Unpacking stopped by an error: " + e.Message);
+                        errFile.Close();
+                        errFile = null;
+                    }
+                }
+                catch { }
+                if (!StopUnpackThread)
+                    StatusDlg.SetErrorState();
+                UnpackThreadRunning = false;
+                UnpackThreadCompleted = true;
+            }
         }
 
         /// <summary>
@@ -589,7 +630,7 @@ namespace UnpackerV3
             }
 
             // now unpack DEPLOY.DAT
-            if (urao.DeployDatWasRead)
+            if (!StopUnpackThread && urao.DeployDatWasRead)
             {
                 {
                     logFile.WriteLine("  Unpacking DEPLOY.DAT");

@@ -68,7 +68,7 @@ namespace UnpackerV3
                 // throws and ends the whole file as failed. With prefix "X", "X0123456.D01" gives
                 // 123456.
                 int dateandtime = Convert.ToInt32(FileName.Substring(1, 7));
-                inFile = new FileStream(FullFileSpec, FileMode.Open);
+                inFile = new FileStream(FullFileSpec, FileMode.Open, FileAccess.Read);
 
                 int nprofiles = urao.ProfilesPerFileSet;
                 // A set with no profile count is still unpacked as a single profile.
@@ -194,12 +194,18 @@ namespace UnpackerV3
             // The file is opened for append, so every call adds two lines to the shared
             // SNSRTIME.TXT in DstFolder.
             StreamWriter SNSRfile = new StreamWriter(Path.Combine(DstFolder, "SNSRTIME.TXT"), true);
-            SNSRfile.WriteLine("\r\n Profile " + profile.ToString("D1") + " " + instrument + " turned on at   " + Converter.DateString(ontime));
-            SNSRfile.WriteLine(" Profile " + profile.ToString("D1") + " " + instrument + " turned off at  " + Converter.DateString(offtime));
-            SNSRfile.Flush();
-            SNSRfile.Close();
-            SNSRfile.Dispose();
-            SNSRfile = null;
+            try
+            {
+                SNSRfile.WriteLine("\r\n Profile " + profile.ToString("D1") + " " + instrument + " turned on at   " + Converter.DateString(ontime));
+                SNSRfile.WriteLine(" Profile " + profile.ToString("D1") + " " + instrument + " turned off at  " + Converter.DateString(offtime));
+                SNSRfile.Flush();
+            }
+            finally
+            {
+                SNSRfile.Close();
+                SNSRfile.Dispose();
+                SNSRfile = null;
+            }
         }
     }
 }

@@ -95,6 +95,11 @@ namespace UnpackerV3.Tests
             Assert.Equal("Dive duration                02:00:00", diveZero[1]);
             Assert.Equal("CheckStopInterval                  77", diveZero[2]);
             Assert.Equal("DeepPLim                        300.0", diveZero[4]);
+
+            // A schedule cut short fails, and its report is closed.
+            File.WriteAllBytes(Path.Combine(src, "S0000001.DAT"), b.ToArray().Take(100).ToArray());
+            Assert.False(sched.UnpackSchedule(new URAO(), Path.Combine(src, "S0000001.DAT"), "S0000001.DAT", src, dst, ""));
+            File.Open(Path.Combine(dst, "S0000001.TXT"), FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
         }
     }
 }

@@ -50,6 +50,15 @@ namespace UnpackerV3.Tests
             Assert.Equal("03/05/2024 14:22:30,250,11.5,40.500", File.ReadAllLines(Path.Combine(dst, "E0000004.TXT")).Single());
             string[] tags = File.ReadAllLines(Path.Combine(dst, "TIMETAGS.TXT"));
             Assert.Equal(new[] { TagLine(3), TagLine(4) }, tags.Select(l => l.Substring(0, TagLine(3).Length)));
+
+            // A file that ends before its set of three is full: no file and no tag line for a
+            // third profile.
+            string other = TestData.NewFolder();
+            EngUnpackerClass eng = new EngUnpackerClass();
+            Assert.False(eng.UnpackFile(new URAO { SelectedEFile = EFile.e301, ProfilesPerFileSet = 3 }, Path.Combine(src, "E0000003.DAT"), "E0000003.DAT", src, other, "", false, ",", true));
+            Assert.Contains("End of file reached before profile 5", eng.LastError);
+            Assert.False(File.Exists(Path.Combine(other, "E0000005.TXT")));
+            Assert.Equal(2, File.ReadAllLines(Path.Combine(other, "TIMETAGS.TXT")).Length);
         }
 
         [Fact]

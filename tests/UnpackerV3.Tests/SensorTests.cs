@@ -94,7 +94,9 @@ namespace UnpackerV3.Tests
             BioSuiteUnpackerClass bio = new BioSuiteUnpackerClass();
 
             string file = bio.GetFileList(src).Single();
-            Assert.True(bio.UnpackFile(urao, file, "B0000005.DAT", src, dst, "", " ", true), bio.LastError);
+            // A source that may only be read, as when another program holds it open for reading.
+            using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+                Assert.True(bio.UnpackFile(urao, file, "B0000005.DAT", src, dst, "", " ", true), bio.LastError);
 
             string[] first = Lines(dst, "B0000005.TXT");
             Assert.Equal("Profile 5", first[0].Trim());

@@ -174,6 +174,20 @@ namespace UnpackerV3.Tests
             Assert.Contains("  Unpacking SEABIRD 41CP CTDFiles (expecting 1 files containing 1 profiles)", log);
             Assert.Contains("There were 4 files unpacked", log);
             Assert.False(File.Exists(Path.Combine(dst, "F0000001.TXT")));
+
+            // With the errors file held by another program, the run ends with an error.
+            using (File.Open(Path.Combine(dst, UnpackerClass.ErrFile), FileMode.Open, FileAccess.Read, FileShare.None))
+                RunWindow(() => new Form(),
+                    form => { UnpackStatusDialog status = new UnpackStatusDialog(); unpacker.Unpack(ref status); },
+                    () =>
+                    {
+                        if (StatusDialog() == null || StatusDialog().StopButton.Text != "Close")
+                            return false;
+                        StatusDialog().StopButton.PerformClick();
+                        return true;
+                    });
+            Assert.True(unpacker.HadErrors);
+            Assert.Contains("Unpacking stopped by an error", TestData.Read(dst, UnpackerClass.LogFile));
         }
 
         private static int RunProgram(string src, string dst, out string output)
