@@ -201,9 +201,9 @@ namespace UnpackerV3
         //   DEC - indicates the file is decimated.
         public bool UnpackFile(URAO urao, string FullFileSpec, string FileName, string srcFolder, string dstFolder, string prefix, string separator, bool humanreadable)
         {
-            if (urao.SelectedACM == 3)
+            if (urao.SelectedACM == URAO.ACM_RDI_DVS)
                 return UnpackRDIFile(urao, FullFileSpec, FileName, srcFolder, dstFolder, prefix, separator, humanreadable);
-            if (urao.SelectedACM == 2)
+            if (urao.SelectedACM == URAO.ACM_NOBSKA_MAVS)
                 return UnpackNobskaMavsFile(urao, FullFileSpec, FileName, srcFolder, dstFolder, prefix, separator, humanreadable);
 
             bool success = false;
@@ -276,23 +276,23 @@ namespace UnpackerV3
         //---------------------------------------------------
         private Boolean UnpackProfiles(ref URAO urao, ref FileStream inFile, ref StreamWriter outFile, int profile, string separator, bool humanreadable, bool DecimatedFile)
         {
-            // Selector values 1, 4, 5 and 6 reach here. Values 2 and 3 are routed earlier in
-            // UnpackFile, and anything else fails.
+            // FSI 2D, FSI 3D, AquaDopp and AquaDopp2 reach here. Nobska MAVS and RDI DVS are
+            // routed earlier in UnpackFile, and anything else fails.
             switch (urao.SelectedACM)
             {
-                case 5:  // 3DACM
+                case URAO.ACM_FSI3D:
                     LastError = LastError + "  Unpacking FSI-3DACM ACM File\r\n";
                     return UnpackProfilesFromFSI3DACM(ref inFile, ref outFile, profile, separator, humanreadable);
                 
-                case 1:  // 2DACM
+                case URAO.ACM_FSI2D:
                     LastError = LastError + "  Unpacking FSI-2DACM ACM File\r\n";
                     return UnpackProfilesFromFSI2DACM(ref inFile, ref outFile, profile, separator, humanreadable);
 
-                case 4:  // AquaDopp
+                case URAO.ACM_AQUADOPP:
                     LastError = LastError + "  Unpacking AquaDopp ACM File\r\n";
                     return UnpackProfilesFromAquaDopp(ref inFile, ref outFile, profile, separator, humanreadable);
 
-                case 6:  // AquaDopp2CP
+                case URAO.ACM_AQUADOPP2:
                     LastError = LastError + "  Unpacking AquaDopp2CP ACM File\r\n";
                     // Decimated AquaDopp2CP files use the reduced, selection-driven record layout
                     // instead of the full record.

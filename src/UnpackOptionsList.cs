@@ -154,7 +154,7 @@ namespace UnpackerV3
 
             // Enabled is set before Checked below. Writing Checked on a disabled box still works
             // and still fires its handler, so the defaults apply even to locked boxes.
-            if (urao.CTD == 0) selected = false;
+            if (urao.CTD == URAO.CTD_NONE) selected = false;
             else selected = true;
 
 
@@ -166,7 +166,7 @@ namespace UnpackerV3
             checkBoxCTD_FSIEM.Enabled = !selected;
             // When a CTD is configured, only the SeaBird boxes that match the configuration stay
             // enabled, and every other sensor box is locked. With no CTD configured (urao.CTD ==
-            // 0), every sensor box is enabled so the operator can pick one.
+            // CTD_NONE), every sensor box is enabled so the operator can pick one.
             checkBoxCTD_SBE41CP.Enabled = (selected) ? (urao.HasSeaBird_41CP) : true;
             checkBoxCTD_SBE41CPplus.Enabled = (selected) ? (urao.HasSeaBird_41CPplus) : true;
             // 41CPIDO follows HasSeaBird_41CP, not a flag of its own. It is available exactly when
@@ -249,7 +249,8 @@ namespace UnpackerV3
             if (checkBoxCTD_SBE41CP.Checked == true || checkBoxCTD_SBE41CPplus.Checked == true)
             {
                 // This handler is wired only to the 41CP box, but it also tests the plus box so
-                // that 41CP with plus (code 6) keeps both boxes. Plus is never cleared here.
+                // that 41CP with plus (CTD_SEABIRD_41CPplus) keeps both boxes. Plus is never
+                // cleared here.
                 checkBoxCTD_FSIEM.Checked = false;
                 checkBoxCTD_SBE41CPIDO.Checked = false;
                 checkBoxCTD_SBE52MP.Checked = false;
@@ -271,7 +272,7 @@ namespace UnpackerV3
             //If SBE 41CPIDO is checked then unselect all the rest
             if (checkBoxCTD_SBE41CPIDO.Checked == true)
             {
-                // 41CPIDO clears both 41CP and plus, so code 6 cannot exist alongside it.
+                // 41CPIDO clears both 41CP and plus, so CTD_SEABIRD_41CPplus cannot exist alongside it.
                 checkBoxCTD_FSIEM.Checked = false;
                 checkBoxCTD_SBE41CP.Checked = false;
                 checkBoxCTD_SBE41CPplus.Checked = false;
@@ -316,15 +317,15 @@ namespace UnpackerV3
             //If RBR is checked then unselect all the rest
             if (checkBoxCTD_RBR.Checked == true)
             {
-                // RBR and RBRXR clear each other, so code 5 always comes from exactly one of them.
+                // RBR and RBRXR clear each other, so CTD_RBRLOGGER always comes from exactly one of them.
                 checkBoxCTD_FSIEM.Checked = false;
                 checkBoxCTD_SBE41CP.Checked = false;
                 checkBoxCTD_SBE41CPplus.Checked = false;
                 checkBoxCTD_SBE41CPIDO.Checked = false;
                 checkBoxCTD_SBE52MP.Checked = false;
                 checkBoxCTD_RBRXR.Checked = false;
-                // Paired with line 305. The CTD code is 5 for both RBR boxes, so this field is the
-                // only thing that separates them.
+                // Paired with the RBR XR handler. Both RBR boxes give CTD_RBRLOGGER, so this field
+                // is the only thing that separates them.
                 CTD_Is_RBR_XR = false;
             }
         }
@@ -371,22 +372,21 @@ namespace UnpackerV3
                 // boxes were somehow checked together, FSIEM takes priority, then 41CP, and so on.
                 // The CheckedChanged handlers normally leave at most one box checked, so the order
                 // only matters when that rule has been bypassed.
-                if (checkBoxCTD_FSIEM.Checked == true) return 1;
-                // The plus box only changes the result together with 41CP. 41CP alone gives 2, and
-                // 41CP with plus gives 6. Plus checked without 41CP matches neither line and falls
-                // through to the later checks.
-                if ((checkBoxCTD_SBE41CP.Checked == true) && (checkBoxCTD_SBE41CPplus.Checked == false)) return 2;
-                if ((checkBoxCTD_SBE41CP.Checked == true) && (checkBoxCTD_SBE41CPplus.Checked == true)) return 6;
-                if (checkBoxCTD_SBE41CPIDO.Checked == true) return 3;
-                if (checkBoxCTD_SBE52MP.Checked == true) return 4;
-                if (checkBoxCTD_RBR.Checked == true) return 5;
-                // Both RBR boxes report the same code 5. Callers that need to tell them apart read
+                if (checkBoxCTD_FSIEM.Checked == true) return URAO.CTD_FSI_EM;
+                // The plus box only changes the result together with 41CP. 41CP alone gives
+                // CTD_SEABIRD_41CP, and 41CP with plus gives CTD_SEABIRD_41CPplus. Plus checked
+                // without 41CP matches neither line and falls through to the later checks.
+                if ((checkBoxCTD_SBE41CP.Checked == true) && (checkBoxCTD_SBE41CPplus.Checked == false)) return URAO.CTD_SEABIRD_41CP;
+                if ((checkBoxCTD_SBE41CP.Checked == true) && (checkBoxCTD_SBE41CPplus.Checked == true)) return URAO.CTD_SEABIRD_41CPplus;
+                if (checkBoxCTD_SBE41CPIDO.Checked == true) return URAO.CTD_SEABIRD_41CPIDO;
+                if (checkBoxCTD_SBE52MP.Checked == true) return URAO.CTD_SEABIRD_52MP;
+                if (checkBoxCTD_RBR.Checked == true) return URAO.CTD_RBRLOGGER;
+                // Both RBR boxes report CTD_RBRLOGGER. Callers that need to tell them apart read
                 // CTD_Is_RBR_XR instead.
-                if (checkBoxCTD_RBRXR.Checked == true) return 5;
+                if (checkBoxCTD_RBRXR.Checked == true) return URAO.CTD_RBRLOGGER;
 
-                // 0 means no CTD sensor is checked. This matches the urao.CTD == 0 test in
-                // setCTDoptions, which treats 0 as "no CTD configured".
-                return 0;
+                // No CTD sensor is checked.
+                return URAO.CTD_NONE;
 
             }
 
@@ -404,7 +404,7 @@ namespace UnpackerV3
             {
 
                 // This is the group box only. It is independent of which sensor is chosen, so it
-                // can be true while CTD returns 0.
+                // can be true while CTD returns CTD_NONE.
                 return checkBoxCTD.Checked;
 
             }
@@ -443,7 +443,7 @@ namespace UnpackerV3
 
             // Any nonzero urao.ACM locks every ACM sensor box. Only the preselected defaults below
             // then apply.
-            if (urao.ACM == 0) selected = false;
+            if (urao.ACM == URAO.ACM_NONE) selected = false;
             else selected = true;
 
 
@@ -507,7 +507,7 @@ namespace UnpackerV3
             if (checkBoxACM_FSI2D.Checked == true)
             {
                 // A check clears the other ACM boxes; an uncheck leaves nothing checked, which
-                // reports ACM code 0.
+                // reports ACM_NONE.
                 checkBoxACM_FSI3D.Checked = false;
                 checkBoxACM_NobskaMAVS.Checked = false;
                 checkBoxACM_RDIDVS.Checked = false;
@@ -627,18 +627,16 @@ namespace UnpackerV3
             get
             {
 
-                // The codes do not follow the on-screen order. FSI2D is 1, Nobska 2, RDI 3,
-                // AquaDopp 4, FSI3D 5 and AquaDopp2 6, so reordering these lines must keep each
-                // pairing.
-                if (checkBoxACM_FSI2D.Checked == true) return 1;
-                if (checkBoxACM_FSI3D.Checked == true) return 5;
-                if (checkBoxACM_NobskaMAVS.Checked == true) return 2;
-                if (checkBoxACM_RDIDVS.Checked == true) return 3;
-                if (checkBoxACM_AquaDopp.Checked == true) return 4;
-                if (checkBoxACM_AquaDopp2.Checked == true) return 6;
+                // The checks follow the on-screen order, not the order of the code values.
+                if (checkBoxACM_FSI2D.Checked == true) return URAO.ACM_FSI2D;
+                if (checkBoxACM_FSI3D.Checked == true) return URAO.ACM_FSI3D;
+                if (checkBoxACM_NobskaMAVS.Checked == true) return URAO.ACM_NOBSKA_MAVS;
+                if (checkBoxACM_RDIDVS.Checked == true) return URAO.ACM_RDI_DVS;
+                if (checkBoxACM_AquaDopp.Checked == true) return URAO.ACM_AQUADOPP;
+                if (checkBoxACM_AquaDopp2.Checked == true) return URAO.ACM_AQUADOPP2;
 
-                // 0 means no ACM sensor is checked.
-                return 0;
+                // No ACM sensor is checked.
+                return URAO.ACM_NONE;
 
             }
 
@@ -655,7 +653,7 @@ namespace UnpackerV3
             get
             {
 
-                // As with UnpackCTD, this can be true while ACM returns 0.
+                // As with UnpackCTD, this can be true while ACM returns ACM_NONE.
                 return checkBoxACM.Checked;
 
             }

@@ -426,7 +426,7 @@ namespace UnpackerV3
                 FilesFound = (CTDFileList != null) ? CTDFileList.Length : 0;
                 LogActivity(logFile, urao.SelectedCTDAsString, RunningFileCount, urao.ProfileCount, FilesFound);
             }
-            else if (urao.CTD == 0)
+            else if (urao.CTD == URAO.CTD_NONE)
                 logFile.WriteLine("  No CTD instruments in configuration - skipping any CTD files");
             else
                 logFile.WriteLine("  Skipping any CTD files");
@@ -436,7 +436,7 @@ namespace UnpackerV3
                 FilesFound = (ACMFileList != null) ? ACMFileList.Length : 0;
                 LogActivity(logFile, urao.SelectedACMAsString, RunningFileCount, urao.ProfileCount, FilesFound);
             }
-            else if (urao.ACM == 0)
+            else if (urao.ACM == URAO.ACM_NONE)
                 logFile.WriteLine("  No ACM instruments in configuration - skipping any ACM files");
             else
                 logFile.WriteLine("  Skipping any ACM files");
