@@ -363,29 +363,29 @@ namespace UnpackerV3 {
 
         public string SelectedEFileAsString {
             get {
-                if (SelectedEFile == 440)
+                if (SelectedEFile == SMART_EFILE_V440)
                     return "Smart EFile for Profiler V4.40+";
-				else if( SelectedEFile == 430 )
+				else if( SelectedEFile == SMART_EFILE_V430 )
 					return "Smart EFile for Profiler V4.30+";
-                else if (SelectedEFile == 427)
+                else if (SelectedEFile == SMART_EFILE_V427)
                     return "Smart EFile for Profiler V4.27+";
-                else if (SelectedEFile == 420)
+                else if (SelectedEFile == SMART_EFILE_V420)
                     return "Smart EFile for Profiler V4.20+";
-                else if (SelectedEFile == 417)
+                else if (SelectedEFile == SMART_EFILE_V417)
                     return "Smart EFile for Profiler V4.17+";
-                else if (SelectedEFile == 413)
+                else if (SelectedEFile == SMART_EFILE_V413)
                     return "Smart EFile for Profiler V4.13+";
-                else if (SelectedEFile == 409)
+                else if (SelectedEFile == SMART_EFILE_V409)
                     return "Smart EFile for Profiler V4.09+";
-                else if (SelectedEFile == 404)
+                else if (SelectedEFile == SMART_EFILE_V404)
                     return "Smart EFile for Profiler V4.04+";
-                else if (SelectedEFile == 316)
+                else if (SelectedEFile == EFILE_V316)
                     return "EFile for Profiler V3.16+";
-                else if (SelectedEFile == 310)
+                else if (SelectedEFile == EFILE_V310)
                     return "EFile for Profiler V3.10+";
-                else if (SelectedEFile == 304)
+                else if (SelectedEFile == EFILE_V304)
                     return "EFile for Profiler V3.04+";
-                else if (SelectedEFile == 301)
+                else if (SelectedEFile == EFILE_V301)
                     return "EFile for Profiler V3.01+";
                 else
                     return "NO EFile";
