@@ -84,7 +84,7 @@ namespace UnpackerV3
 			}
 		//	schedule
 			Pattern[0].SetVersion(Info.MajorVer == 1);
-			offs		= old_offs + Pattern[0].Size * 12; 
+			offs		= old_offs + Pattern[0].Size * MAX_PATTERNS; 
 			Schedule.FromByteArray(src, offs); 
 			src		= null;
 		}
@@ -207,7 +207,7 @@ namespace UnpackerV3
 				{
 					// Always counts 100 item slots, whatever ItemCount is, because the file stores
 					// every slot. For version 2 that is 2 + 100*8 = 802 bytes.
-					return	2 + 100 * Item[0].Size;
+					return	2 + MAX_PROFILES_PER_PATTERN * Item[0].Size;
 				}
 			}
 
@@ -289,8 +289,8 @@ namespace UnpackerV3
 			{
 				ItemCount				= 0;
 				ScheduleRepeats			= false;
-				Item					= new DEPLOYMENT_SCHEDULE_ITEM[12];
-				for (int i = 0; i < 12; i++)
+				Item					= new DEPLOYMENT_SCHEDULE_ITEM[MAX_PATTERNS_PER_SCHEDULE];
+				for (int i = 0; i < MAX_PATTERNS_PER_SCHEDULE; i++)
 				{
 					Item[i]	= new DEPLOYMENT_SCHEDULE_ITEM();
 					Item[i].Init();
@@ -306,7 +306,7 @@ namespace UnpackerV3
 					Item[i].FromByteArray(src, offs);
 					// Each item takes 20 bytes: a 2-byte pattern number and nine 2-byte time
 					// fields.
-					offs					+= 20;
+					offs					+= DEPLOYMENT_SCHEDULE_ITEM.SIZE;
 				}
 			}
 		}					

@@ -107,10 +107,10 @@ namespace UnpackerV3
             outFile.WriteLine("Top stop             " + sched.Info.TopStop.ToString("F1").PadLeft(16));
             outFile.WriteLine("Bottom stop          " + sched.Info.BottomStop.ToString("F1").PadLeft(16));
             // These limits are printed as constants and are not read from the file.
-            outFile.WriteLine("Max Profiles         " + (25).ToString("D1").PadLeft(16));
-            outFile.WriteLine("Max Patterns         " + (12).ToString("D1").PadLeft(16));
-            outFile.WriteLine("MaxProfiles/Pattern  " + (100).ToString("D1").PadLeft(16));
-            outFile.WriteLine("MaxPatterns/Schedule " + (12).ToString("D1").PadLeft(16));
+            outFile.WriteLine("Max Profiles         " + ScheduleClass.MAX_PROFILES.ToString("D1").PadLeft(16));
+            outFile.WriteLine("Max Patterns         " + ScheduleClass.MAX_PATTERNS.ToString("D1").PadLeft(16));
+            outFile.WriteLine("MaxProfiles/Pattern  " + ScheduleClass.MAX_PROFILES_PER_PATTERN.ToString("D1").PadLeft(16));
+            outFile.WriteLine("MaxPatterns/Schedule " + ScheduleClass.MAX_PATTERNS_PER_SCHEDULE.ToString("D1").PadLeft(16));
             outFile.WriteLine("Patterns in use      " + sched.Info.PatternsInUse.ToString("D1").PadLeft(16));
             outFile.WriteLine("Profiles in use      " + sched.Info.ProfilesInUse.ToString("D1").PadLeft(16));
 
@@ -214,9 +214,9 @@ namespace UnpackerV3
         {
 			switch (dir)
 			{
-				case 0 : return "DOWN";
-				case 1 : return "UP";
-				case 2 : return "STATIONARY";
+				case ScheduleClass.PROFILE_DIRECTION_DOWN : return "DOWN";
+				case ScheduleClass.PROFILE_DIRECTION_UP : return "UP";
+				case ScheduleClass.PROFILE_DIRECTION_STATIONARY : return "STATIONARY";
 			}
 			return "ERROR!";
 		}
