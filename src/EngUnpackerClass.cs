@@ -603,7 +603,7 @@ namespace UnpackerV3
 							/**********************/
 							/* Input Voltage      */
 							/**********************/
-							if (Sensors[0])
+							if (Sensors[ENG_CORE])
 							{
 								// Core block: current, voltage and pressure floats, 12 bytes.
 								inFile.Read(btmp, 0, 12);
@@ -619,7 +619,7 @@ namespace UnpackerV3
 							/**********************/
 							/* Ch_sensor b/b2K    */
 							/**********************/
-							if (Sensors[1])
+							if (Sensors[ENG_FLUOR])
 							{
 								// The fluorometer and turbidity blocks are each a float plus a
 								// 4-byte integer gain, 8 bytes, unlike the 2-byte gains of the
@@ -636,7 +636,7 @@ namespace UnpackerV3
 							/*******************************/
 							/* Turbidity - units NTU       */
 							/*******************************/
-							if (Sensors[2])
+							if (Sensors[ENG_TURB])
 							{
 								inFile.Read(btmp, 0, 8);
 								Eeturb = Converter.GetFloat(btmp, 0);
@@ -650,7 +650,7 @@ namespace UnpackerV3
 							/*******************************/
 							/* Aanderaa Oxygen             */
 							/*******************************/
-							if (Sensors[3])
+							if (Sensors[ENG_OPT])
 							{
 								inFile.Read(btmp, 0, 8);
 								Eeoxy = Converter.GetFloat(btmp, 0);
@@ -664,7 +664,7 @@ namespace UnpackerV3
 							/*****************/
 							/* PAR Sensor    */
 							/*****************/
-							if (Sensors[4])
+							if (Sensors[ENG_PAR])
 							{
 								inFile.Read(btmp, 0, 4);
 								Eepar = Converter.GetFloat(btmp, 0);
@@ -677,7 +677,7 @@ namespace UnpackerV3
 							/*********************************/
 							/* eFlbbcd,  Sea-Bird/WETLabs    */
 							/*********************************/
-							if (Sensors[5])
+							if (Sensors[ENG_BBFL2])
 							{
 								// Three 2-byte raw counts, 6 bytes.
 								inFile.Read(btmp, 0, 6);
@@ -695,7 +695,7 @@ namespace UnpackerV3
 							/*********************************/
 							/* SEA-BIRD/ECO FLBBCDRTD        */
 							/*********************************/
-							if (Sensors[6])
+							if (Sensors[ENG_BIO])
 							{
 								// Five 2-byte values, 10 bytes; the block order here must match
 								// the order the instrument wrote them, or every later field
@@ -717,7 +717,7 @@ namespace UnpackerV3
 							/***********************************************/
 							/* Sea-Bird/WETLabs FLNTURTD, 7 sensor         */
 							/***********************************************/
-							if (Sensors[7])
+							if (Sensors[ENG_FLNTU])
 							{
 								inFile.Read(btmp, 0, 6);
 
