@@ -48,7 +48,7 @@ namespace UnpackerV3
             {
                 line1 = "Moored Profiler";
 
-                BytesPerSample = 18;
+                BytesPerSample = MAVS41P0_SAMPLESIZE;
                 StoreTime = false;
                 StoreFractionalTime = false;
                 StoreRawPaths = true;
@@ -60,7 +60,7 @@ namespace UnpackerV3
             {
                 line1 = "Ice Tethered Profiler";
 
-                BytesPerSample = 26;
+                BytesPerSample = MAVS41T0_SAMPLESIZE;
                 StoreTime = false;
                 StoreFractionalTime = false;
                 StoreRawPaths = true;
