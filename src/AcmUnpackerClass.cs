@@ -472,7 +472,7 @@ namespace UnpackerV3
 
             Byte[] rawData = new Byte[18];
 
-            ushort Altim000AB, Altim000CD, MagX, MagY, MagZ, Temp000AB, Temp000CD, Temp000EF, Temp000GH;
+            ushort TiltX, TiltY, MagX, MagY, MagZ, PathAB, PathCD, PathEF, PathGH;
             ushort errorFlag = 0xFFFF;
             Boolean done = false;
 
@@ -489,15 +489,15 @@ namespace UnpackerV3
                 try
                 {
                     inFile.Read(rawData, 0, 18);
-                    Altim000AB = Converter.GetUShort(rawData, 0);
-                    Altim000CD = Converter.GetUShort(rawData, 2);
+                    TiltX = Converter.GetUShort(rawData, 0);
+                    TiltY = Converter.GetUShort(rawData, 2);
                     MagX = Converter.GetUShort(rawData, 4);
                     MagY = Converter.GetUShort(rawData, 6);
                     MagZ = Converter.GetUShort(rawData, 8);
-                    Temp000AB = Converter.GetUShort(rawData, 10);
-                    Temp000CD = Converter.GetUShort(rawData, 12);
-                    Temp000EF = Converter.GetUShort(rawData, 14);
-                    Temp000GH = Converter.GetUShort(rawData, 16);
+                    PathAB = Converter.GetUShort(rawData, 10);
+                    PathCD = Converter.GetUShort(rawData, 12);
+                    PathEF = Converter.GetUShort(rawData, 14);
+                    PathGH = Converter.GetUShort(rawData, 16);
                 }
                 catch
                 {
@@ -509,8 +509,8 @@ namespace UnpackerV3
 
                 // A sample whose nine words are all 0xFFFF ends the profile, and the next 8 bytes
                 // are the on and off times.
-                if (Altim000AB == errorFlag && Altim000CD == errorFlag && MagX == errorFlag && MagY == errorFlag && MagZ == errorFlag &&
-                    Temp000AB == errorFlag && Temp000CD == errorFlag && Temp000EF == errorFlag && Temp000GH == errorFlag)
+                if (TiltX == errorFlag && TiltY == errorFlag && MagX == errorFlag && MagY == errorFlag && MagZ == errorFlag &&
+                    PathAB == errorFlag && PathCD == errorFlag && PathEF == errorFlag && PathGH == errorFlag)
                 {
                     try 
                     {
@@ -545,22 +545,19 @@ namespace UnpackerV3
                     const float factor100 = 100.0f;
                     const float off300 = 300.0f;
 
-                    // Each conversion is raw / scale - offset. For example, an altimeter word of
-                    // 31000 gives 1.00, and a magnetometer word of 60000 gives 1.0000.
-                    float VPAB = (Convert.ToSingle(Altim000AB) / factor1000) - off30;
-                    float VPCD = (Convert.ToSingle(Altim000CD) / factor1000) - off30;
+                    // Each conversion is raw / scale - offset. For example, a tilt word of 31000
+                    // gives 1.00, and a magnetometer word of 60000 gives 1.0000.
+                    float TX = (Convert.ToSingle(TiltX) / factor1000) - off30;
+                    float TY = (Convert.ToSingle(TiltY) / factor1000) - off30;
                     float HX = (Convert.ToSingle(MagX) / factor30000) - off1;
                     float HY = (Convert.ToSingle(MagY) / factor30000) - off1;
                     float HZ = (Convert.ToSingle(MagZ) / factor30000) - off1;
-                    float VPEF = (Convert.ToSingle(Temp000AB) / factor100) - off300;
-                    float VPGH = (Convert.ToSingle(Temp000CD) / factor100) - off300;
-                    float TX = (Convert.ToSingle(Temp000EF) / factor100) - off300;
-                    float TY = (Convert.ToSingle(Temp000GH) / factor100) - off300;
+                    float VPAB = (Convert.ToSingle(PathAB) / factor100) - off300;
+                    float VPCD = (Convert.ToSingle(PathCD) / factor100) - off300;
+                    float VPEF = (Convert.ToSingle(PathEF) / factor100) - off300;
+                    float VPGH = (Convert.ToSingle(PathGH) / factor100) - off300;
 
-                    // The values are not printed under the headings their names suggest. The nine
-                    // columns simply follow the header order TX..VPGH, and each column uses the
-                    // width of the matching header.
-                    outFile.WriteLine(VPAB.ToString("F2").PadLeft(padTX) + separator + VPCD.ToString("F2").PadLeft(padTY) + separator + HX.ToString("F4").PadLeft(padHX) + separator + HY.ToString("F4").PadLeft(padHY) + separator + HZ.ToString("F4").PadLeft(padHZ) + separator + VPEF.ToString("F2").PadLeft(padVPAB) + separator + VPGH.ToString("F2").PadLeft(padVPCD) + separator + TX.ToString("F2").PadLeft(padVPEF) + separator + TY.ToString("F2").PadLeft(padVPGH) );
+                    outFile.WriteLine(TX.ToString("F2").PadLeft(padTX) + separator + TY.ToString("F2").PadLeft(padTY) + separator + HX.ToString("F4").PadLeft(padHX) + separator + HY.ToString("F4").PadLeft(padHY) + separator + HZ.ToString("F4").PadLeft(padHZ) + separator + VPAB.ToString("F2").PadLeft(padVPAB) + separator + VPCD.ToString("F2").PadLeft(padVPCD) + separator + VPEF.ToString("F2").PadLeft(padVPEF) + separator + VPGH.ToString("F2").PadLeft(padVPGH) );
                 }
                 catch
                 {
@@ -604,16 +601,16 @@ namespace UnpackerV3
             Int32 rLength;
             int offset;
             Byte[] rawData;
+            float HDNG;
+            float TX;
+            float TY;
+            float HX;
+            float HY;
+            float HZ;
             float VPAB;
             float VPCD;
             float VPEF;
             float VPGH;
-            float MX;
-            float MY;
-            float MZ;
-            float XG;
-            float YG;
-            float ZG;
             byte Month;
             byte Day;
             byte Hour;
@@ -766,9 +763,9 @@ namespace UnpackerV3
                 {
                     offset = 0;
 
-                    MZ = MY = MX =  0;
+                    HDNG = TX = TY = 0;
                     Minute = Month = Day = Hour = Second = 0;
-                    XG = YG = ZG = 0;
+                    HX = HY = HZ = 0;
                     VPAB = VPCD = VPEF = VPGH = 0;
                     Year = 0;
                     if (OP_FLAG1_TIME)
@@ -783,43 +780,43 @@ namespace UnpackerV3
                     }
                     if (OP_FLAG1_HDNG)
                     {
-                        XG = System.BitConverter.ToSingle(rawData, offset);
+                        HDNG = System.BitConverter.ToSingle(rawData, offset);
                         offset += 4;
                     }
                     if (OP_FLAG2_TX)
                     {
-                        MX = System.BitConverter.ToSingle(rawData, offset);
+                        TX = System.BitConverter.ToSingle(rawData, offset);
                         offset += 4;
                     }
                     if (OP_FLAG2_TY)
                     {
-                        MY = System.BitConverter.ToSingle(rawData, offset);
+                        TY = System.BitConverter.ToSingle(rawData, offset);
                         offset += 4;
                     }
                     if (OP_FLAG2_HX)
                     {
-                        YG = System.BitConverter.ToSingle(rawData, offset);
+                        HX = System.BitConverter.ToSingle(rawData, offset);
                         offset += 4;
                     }
                     if (OP_FLAG2_HY)
                     {
-                        ZG = System.BitConverter.ToSingle(rawData, offset);
+                        HY = System.BitConverter.ToSingle(rawData, offset);
                         offset += 4;
                     }
                     if (OP_FLAG2_HZ)
                     {
-                        VPAB = System.BitConverter.ToSingle(rawData, offset);
+                        HZ = System.BitConverter.ToSingle(rawData, offset);
                         offset += 4;
                     }
                     if (OP_FLAG4_VPTH)
                     {
+                        VPAB = System.BitConverter.ToSingle(rawData, offset);
+                        offset += 4;
                         VPCD = System.BitConverter.ToSingle(rawData, offset);
                         offset += 4;
                         VPEF = System.BitConverter.ToSingle(rawData, offset);
                         offset += 4;
                         VPGH = System.BitConverter.ToSingle(rawData, offset);
-                        offset += 4;
-                        MZ = System.BitConverter.ToSingle(rawData, offset);
                         offset += 4;
                     }
                 }
@@ -840,22 +837,20 @@ namespace UnpackerV3
                         aTime = ((int)Month).ToString("D2") + "-" + ((int)Day).ToString("D2") + "-" + ((int)Year).ToString("D4") + " " + ((int)Hour).ToString("D2") + ":" + ((int)Minute).ToString("D2") + ":" + ((int)Second).ToString("D2");
                         headings += aTime.PadLeft(padTime) + separator;
                     }
-                    // Decoded values go into columns in decode order, not by their variable names,
-                    // so each column matches its heading.
                     if (OP_FLAG1_HDNG)
-                        headings += XG.ToString("F2").PadLeft(padTX) + separator;
+                        headings += HDNG.ToString("F2").PadLeft(padHDNG) + separator;
                     if (OP_FLAG2_TX)
-                        headings += MX.ToString("F2").PadLeft(padTX) + separator;
+                        headings += TX.ToString("F2").PadLeft(padTX) + separator;
                     if (OP_FLAG2_TY)
-                        headings += MY.ToString("F2").PadLeft(padTY) + separator;
+                        headings += TY.ToString("F2").PadLeft(padTY) + separator;
                     if (OP_FLAG2_HX)
-                        headings += YG.ToString("F4").PadLeft(padHX) + separator;
+                        headings += HX.ToString("F4").PadLeft(padHX) + separator;
                     if (OP_FLAG2_HY)
-                        headings += ZG.ToString("F4").PadLeft(padHY) + separator;
+                        headings += HY.ToString("F4").PadLeft(padHY) + separator;
                     if (OP_FLAG2_HZ)
-                        headings += VPAB.ToString("F4").PadLeft(padHZ) + separator;
+                        headings += HZ.ToString("F4").PadLeft(padHZ) + separator;
                     if (OP_FLAG4_VPTH)
-                        headings += VPCD.ToString("F2").PadLeft(padVPAB) + separator + VPEF.ToString("F2").PadLeft(padVPCD) + separator + VPGH.ToString("F2").PadLeft(padVPEF) + separator + MZ.ToString("F2").PadLeft(padVPGH);
+                        headings += VPAB.ToString("F2").PadLeft(padVPAB) + separator + VPCD.ToString("F2").PadLeft(padVPCD) + separator + VPEF.ToString("F2").PadLeft(padVPEF) + separator + VPGH.ToString("F2").PadLeft(padVPGH);
 
                     outFile.WriteLine(headings);
                 }
