@@ -834,7 +834,7 @@ namespace UnpackerV3
                     string aTime   ="";
                     if (OP_FLAG1_TIME)
                     {
-                        aTime = ((int)Month).ToString("D2") + "-" + ((int)Day).ToString("D2") + "-" + ((int)Year).ToString("D4") + " " + ((int)Hour).ToString("D2") + ":" + ((int)Minute).ToString("D2") + ":" + ((int)Second).ToString("D2");
+                        aTime = Month.ToString("D2") + "-" + Day.ToString("D2") + "-" + Year.ToString("D4") + " " + Hour.ToString("D2") + ":" + Minute.ToString("D2") + ":" + Second.ToString("D2");
                         headings += aTime.PadLeft(padTime) + separator;
                     }
                     if (OP_FLAG1_HDNG)
@@ -1118,7 +1118,7 @@ namespace UnpackerV3
         private int writeHeaderFlags(StreamWriter outFile, string tag, byte[] src, int offs, string flags)
         {
             byte op_flg = src[offs];
-            string toPrint = ((int)op_flg).ToString("X2") + " : ";
+            string toPrint = op_flg.ToString("X2") + " : ";
             if (Convert.ToBoolean(op_flg & 0x01))
                 toPrint = toPrint + " " + flags.Substring(0, 4);
             if (Convert.ToBoolean(op_flg & 0x02))
@@ -1207,7 +1207,6 @@ namespace UnpackerV3
             try
             {
                 Byte[] bdata = new Byte[totLength];
-                Int16 j = 0;
                 while (true)
                 {
                     if (inFile.Position == inFile.Length)
@@ -1297,8 +1296,6 @@ namespace UnpackerV3
                         }
                         return true;
                     }
-
-                    j++;
                 }
             }
             catch
@@ -1567,10 +1564,9 @@ namespace UnpackerV3
                 // The angle is the arcsine of the scaled count divided by TA * 2TA, which is 50.
                 // For example, raw 2000 with TY_scale 0.01221 gives asin(0.4884), about -29.2
                 // degrees after the minus sign. A count that pushes the ratio past 1 gives NaN.
-                double tmpVal = -myRad2Deg * Math.Asin((atilty * MAVS_Config.TY_scale / TA / TAdiv));
+                double p = -myRad2Deg * Math.Asin((atilty * MAVS_Config.TY_scale / TA / TAdiv));
                 if (MAVS_Config.SensorOrientation == MAVS_CONFIG_STRUCT.UP)
-                    tmpVal = -tmpVal;
-                double p = tmpVal;
+                    p = -p;
                 double r = -myRad2Deg * Math.Asin((atiltx * MAVS_Config.TX_scale / TA / TAdiv));
 
                 // Write output file
@@ -2028,7 +2024,7 @@ namespace UnpackerV3
 
                     // The value is in units of 100 microseconds, so dividing by 10 gives
                     // milliseconds. For example, 1234 becomes 123, printed as ".123".
-                    ushort ms100 = (ushort)adr.microSeconds100;
+                    ushort ms100 = adr.microSeconds100;
                     ms100 /= 10;
 
                     sb.Append((adr.Month.ToString("D2") + "-" + adr.Day.ToString("D2") + "-" + adr.Year.ToString("D4") + " " + adr.Hour.ToString("D2") + ":" + adr.Minute.ToString("D2") + ":" + adr.Second.ToString("D2") + "." + ms100.ToString("D3")).PadLeft(padTime));
@@ -2567,7 +2563,7 @@ namespace UnpackerV3
                     j += 2;
 
                     // Pressure is calculated from a 24bit unsigned integer
-                    int i = (((int)bp1) * 65536) + us;
+                    int i = (bp1 * 65536) + us;
                     Pressure = (Convert.ToSingle(i) / 1000);
                     RecordSize = j;
                 }
@@ -3020,37 +3016,37 @@ namespace UnpackerV3
 
                 if (Selection[i++] == 1)
                 {
-                    Beams = Convert.ToUInt16(((short)src[j++]));
+                    Beams = Convert.ToUInt16(src[j++]);
                 }
 
                 if (Selection[i++] == 1)
                 {
-                    Cells = Convert.ToUInt16(((short)src[j++]));
+                    Cells = Convert.ToUInt16(src[j++]);
                 }
 
                 if (Selection[i++] == 1)
                 {
-                    beam1 = Convert.ToUInt16(((short)src[j++]));
+                    beam1 = Convert.ToUInt16(src[j++]);
                 }
 
                 if (Selection[i++] == 1)
                 {
-                    beam2 = Convert.ToUInt16(((short)src[j++]));
+                    beam2 = Convert.ToUInt16(src[j++]);
                 }
 
                 if (Selection[i++] == 1)
                 {
-                    beam3 = Convert.ToUInt16(((short)src[j++]));
+                    beam3 = Convert.ToUInt16(src[j++]);
                 }
 
                 if (Selection[i++] == 1)
                 {
-                    beam4 = Convert.ToUInt16(((short)src[j++]));
+                    beam4 = Convert.ToUInt16(src[j++]);
                 }
 
                 if (Selection[i++] == 1)
                 {
-                    beam5 = Convert.ToUInt16(((short)src[j++]));
+                    beam5 = Convert.ToUInt16(src[j++]);
                 }
 
                 if (Selection[i++] == 1)

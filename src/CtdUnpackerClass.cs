@@ -258,7 +258,7 @@ namespace UnpackerV3
             inFile.Read(fourBytes, 0, 4);                                               // length of the file
             // The first 4 bytes give a length. Only the parameter block size is taken from it
             // below, and the rest is used as the byte budget for the record loop.
-            int lencaldat = (int)Converter.GetLong(fourBytes, 0);
+            int lencaldat = Converter.GetLong(fourBytes, 0);
 
 
 

@@ -154,7 +154,7 @@ namespace UnpackerV3
                     // E0000123.TXT, E0000124.TXT and E0000125.TXT.
                     int Profile = fileProfile + i;
 
-                    string FixedFileName = prefix + "E" + Profile.ToString("D7") + ".TXT"; ;
+                    string FixedFileName = prefix + "E" + Profile.ToString("D7") + ".TXT";
                     LastError += "  Creating output file " + FixedFileName + "\r\n";
                     swOutputData = new StreamWriter(System.IO.Path.Combine(dstFolder, FixedFileName), false);
                     // The tag log is reopened for every profile and appended to, except for the

@@ -114,8 +114,8 @@ namespace UnpackerV3
 				MajorVer				= 0;
 				MinorVer				= 0;
 				DiveZero				= new DateTime();
-				TopStop					= (float)0.0;
-				BottomStop				= (float)0.0;
+				TopStop					= 0.0f;
+				BottomStop				= 0.0f;
 				MaxProfiles				= 0;
 				MaxPatterns				= 0;
 				MaxProfilesPerPattern	= 0;

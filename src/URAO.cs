@@ -196,7 +196,7 @@ namespace UnpackerV3 {
         /// non-zero version counts as read.
         /// </summary>
         public bool DeployDatWasRead {
-            get { return Initialized != 0 ? true : false; }
+            get { return Initialized != 0; }
         }
 
         /// <summary>

@@ -107,7 +107,7 @@ namespace UnpackerV3
         private static bool UnpackThreadCompleted = false;
         public bool HadErrors
         {
-            get { return (ErrorCount > 0) ? true : false; }
+            get { return ErrorCount > 0; }
         }
         private static int RunningFileCount = 0;
         private System.Windows.Forms.Timer AutoCloseTimer;

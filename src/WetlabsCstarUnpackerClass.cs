@@ -207,7 +207,7 @@ namespace  UnpackerV3
             int NofRefs = FlushCSTAR ? 5 : 1;
             int NofSigs = FlushCSTAR ? 5 : 1;
             int NofRawCounts = FlushCSTAR ? 5 : 1;
-            int NofBeamCs = FlushCSTAR ? (Int16)10 : (Int16)1;
+            int NofBeamCs = FlushCSTAR ? 10 : 1;
             int NofTherms = FlushCSTAR ? 5 : 1;
 
 
