@@ -1234,16 +1234,16 @@ namespace UnpackerV3
 
                     // Check if the bytes are all 0xFF, if so, it's the date/time record at the end of the file,
                     // so don't try to unpack it as normal sensor data.
-                    bool checkAllFF = false;
+                    bool notAllFF = false;
                     for (Int16 i = 0; i < totLength; i++)
                     {
                         if (bdata[i] != 0xFF)
                         {
-                            checkAllFF = true;
+                            notAllFF = true;
                         }
                     }
 
-                    if (checkAllFF)
+                    if (notAllFF)
                     {
                         // Write the binary data to a file
                         try
@@ -1369,7 +1369,7 @@ namespace UnpackerV3
         {
             bool prevOutput = false;
             StringBuilder sb = new StringBuilder(256);
-            int bytesLeft = 0;
+            int offset = 0;
 
             Int16[] raw_path = new Int16[4];
             Int16[] raw_v = new Int16[3];
@@ -1384,7 +1384,7 @@ namespace UnpackerV3
             // time column.
             if (MAVS_Deploy.StoreTime || MAVS_Deploy.StoreFractionalTime)
             {
-                bytesLeft += 4;
+                offset += 4;
             }
 
             // Fields are taken from the sample in a fixed order: time, paths, velocities,
@@ -1395,14 +1395,14 @@ namespace UnpackerV3
                 if (prevOutput == true)
                     sb.Append(separator);
 
-                raw_path[0] = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
-                raw_path[1] = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
-                raw_path[2] = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
-                raw_path[3] = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
+                raw_path[0] = Converter.GetShort(bdata, offset);
+                offset += 2;
+                raw_path[1] = Converter.GetShort(bdata, offset);
+                offset += 2;
+                raw_path[2] = Converter.GetShort(bdata, offset);
+                offset += 2;
+                raw_path[3] = Converter.GetShort(bdata, offset);
+                offset += 2;
 
                 switch (MAVS_Deploy.PathUnits)
                 {
@@ -1435,12 +1435,12 @@ namespace UnpackerV3
             if (MAVS_Deploy.FRAME != MAVS_DEPLOY_STRUCT.NO_FRAME)
             {
                 float[] fv = new float[3];
-                raw_v[0] = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
-                raw_v[1] = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
-                raw_v[2] = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
+                raw_v[0] = Converter.GetShort(bdata, offset);
+                offset += 2;
+                raw_v[1] = Converter.GetShort(bdata, offset);
+                offset += 2;
+                raw_v[2] = Converter.GetShort(bdata, offset);
+                offset += 2;
 
                 // Check if the value is 0x8000 == -32768, indicating a bad value
                 if ((ushort)raw_v[0] == 0x8000)
@@ -1495,24 +1495,24 @@ namespace UnpackerV3
             // Skip thermistor and pressure if they exist
             if (MAVS_Config.Thermistor)
             {
-                raw_TH = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
+                raw_TH = Converter.GetShort(bdata, offset);
+                offset += 2;
             }
             if (MAVS_Config.Pressure)
             {
-                raw_P = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
+                raw_P = Converter.GetShort(bdata, offset);
+                offset += 2;
             }
 
             // Write compass data if it's available
             if (MAVS_Config.Compass)
             {
-                raw_MX = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
-                raw_MY = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
-                raw_MZ = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
+                raw_MX = Converter.GetShort(bdata, offset);
+                offset += 2;
+                raw_MY = Converter.GetShort(bdata, offset);
+                offset += 2;
+                raw_MZ = Converter.GetShort(bdata, offset);
+                offset += 2;
 
                 // Normalize compass vectors
                 float fMX = Convert.ToSingle(raw_MX);
@@ -1553,10 +1553,10 @@ namespace UnpackerV3
 
                 // The tilt Y word comes before the X word in the sample, the reverse of the gyro
                 // order below.
-                raw_TY = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
-                raw_TX = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
+                raw_TY = Converter.GetShort(bdata, offset);
+                offset += 2;
+                raw_TX = Converter.GetShort(bdata, offset);
+                offset += 2;
 
                 double atilty = Convert.ToDouble(raw_TY);
                 double atiltx = Convert.ToDouble(raw_TX);
@@ -1583,18 +1583,18 @@ namespace UnpackerV3
                 const float RATEGYROSCALE = (0.03663f);  //   2.7505(4.81)^2(2pi/360) = 0.03663
                 const float ACCELSCALE = (2.522f);       // 1.22(9.81)^2/4000 = 2.522
 
-                raw_TX = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
-                raw_TY = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
-                raw_TZ = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
-                raw_AX = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
-                raw_AY = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
-                raw_AZ = Converter.GetShort(bdata, bytesLeft);
-                bytesLeft += 2;
+                raw_TX = Converter.GetShort(bdata, offset);
+                offset += 2;
+                raw_TY = Converter.GetShort(bdata, offset);
+                offset += 2;
+                raw_TZ = Converter.GetShort(bdata, offset);
+                offset += 2;
+                raw_AX = Converter.GetShort(bdata, offset);
+                offset += 2;
+                raw_AY = Converter.GetShort(bdata, offset);
+                offset += 2;
+                raw_AZ = Converter.GetShort(bdata, offset);
+                offset += 2;
 
                 // The factors of 4 cancel for the gyros, giving raw × 0.03663. For accelerations
                 // they give raw × 2.522 / 4000 × 4, so 1000 counts becomes about 2.522.
@@ -1971,8 +1971,8 @@ namespace UnpackerV3
                         // beamsUsed maps beam numbers to rows of VelData. A beam number's position
                         // in beamsUsed is its row index, so beam numbers absent from the record
                         // print as NaN.
-                        beamsUsed = new[] {adr.beam1,adr.beam2,adr.beam3,adr.beam4,adr.beam5 }.Where(_W => _W != 0).ToArray();
-                        outFile.WriteLine("* Beams Used = " + string.Join(";", beamsUsed.Select(_S => _S.ToString("D1"))));
+                        beamsUsed = new[] {adr.beam1,adr.beam2,adr.beam3,adr.beam4,adr.beam5 }.Where(beam => beam != 0).ToArray();
+                        outFile.WriteLine("* Beams Used = " + string.Join(";", beamsUsed.Select(beam => beam.ToString("D1"))));
                         outFile.WriteLine("* Cell Size = " + adr.CellSize.ToString("D1"));//Not in SuiteIS
                         outFile.WriteLine("* Blanking = " + adr.Blanking.ToString("D1"));//Not in SuiteIS
                         outFile.WriteLine("* Velocity Range = " + adr.VelocityRange.ToString("D1"));//Not in SuiteIS
@@ -2015,7 +2015,7 @@ namespace UnpackerV3
                     }
 
                     if (beamsUsed == null)
-                        beamsUsed = new[] { adr.beam1, adr.beam2, adr.beam3, adr.beam4, adr.beam5 }.Where(_W => _W != 0).ToArray();
+                        beamsUsed = new[] { adr.beam1, adr.beam2, adr.beam3, adr.beam4, adr.beam5 }.Where(beam => beam != 0).ToArray();
 
                     isFirst = false;
                     nRows++;
@@ -2253,8 +2253,8 @@ namespace UnpackerV3
                         else
                             outFile.WriteLine("* Num Beams = BEAM NaN");
 
-                        beamsUsed = new[] { adr.beam1, adr.beam2, adr.beam3, adr.beam4, adr.beam5 }.Where(_W => _W != 0).ToArray();
-                        outFile.WriteLine("* Beams Used = " + string.Join(";", beamsUsed.Select(_S => _S.ToString("D1"))));
+                        beamsUsed = new[] { adr.beam1, adr.beam2, adr.beam3, adr.beam4, adr.beam5 }.Where(beam => beam != 0).ToArray();
+                        outFile.WriteLine("* Beams Used = " + string.Join(";", beamsUsed.Select(beam => beam.ToString("D1"))));
                         outFile.WriteLine("* Cell Size = NaN");//Not in SuiteIS
                         outFile.WriteLine("* Blanking = NaN");//Not in SuiteIS
                         outFile.WriteLine("* Velocity Range = NaN");//Not in SuiteIS

@@ -530,7 +530,7 @@ namespace UnpackerV3
         {
             try
             {
-                string stuff = "";
+                string hex = "";
                 // Each channel's calibration record is 72 bytes and holds 4 coefficients of 16
                 // ASCII hex characters each, starting 2 bytes into the record. For channel 1,
                 // coefficient 2 this is 1*72 + 2*16 + 2 = 106.
@@ -538,7 +538,7 @@ namespace UnpackerV3
 
                 for (int i = 0; i < RBR_CAL_COEFFICIENT_SIZE; i++)
                 {
-                    stuff += ((char)caldata[sOff + i]).ToString();      // hio...https://www.codeproject.com/articles/17756/convert-a-byte-array-to-double
+                    hex += ((char)caldata[sOff + i]).ToString();      // hio...https://www.codeproject.com/articles/17756/convert-a-byte-array-to-double
                 }
 
                 byte[] bytes = new byte[8];
@@ -547,7 +547,7 @@ namespace UnpackerV3
                     // The second argument is 16 and serves as the number base here. Each pair of
                     // hex characters becomes one byte of an 8-byte IEEE double, taken in the order
                     // stored.
-                    bytes[i] = System.Convert.ToByte(stuff.Substring(2 * i, 2), RBR_CAL_COEFFICIENT_SIZE);
+                    bytes[i] = System.Convert.ToByte(hex.Substring(2 * i, 2), RBR_CAL_COEFFICIENT_SIZE);
                 }
 
                 return BitConverter.ToDouble(bytes, 0);
