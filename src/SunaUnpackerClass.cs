@@ -378,21 +378,21 @@ namespace UnpackerV3
             // Otherwise a width of 1 means PadLeft never pads, and fields are joined by the
             // separator alone.
             bool aligned = ((true == humanreadable) && (separator == " "));
-            int i1 = aligned ? 9 : 1;
-            int i2 = aligned ? 9 : 1;
-            int i3 = aligned ? 9 : 1;
-            int i4 = aligned ? 9 : 1;
-            int i5 = aligned ? 8 : 1;
-            int i6 = aligned ? 5 : 1;
-            int i7 = aligned ? 5 : 1;
-            int i8 = aligned ? 8 : 1;
-            int i9 = aligned ? 4 : 1;
-            int i10 = aligned ? 5 : 1;
-            int i11 = aligned ? 5 : 1;
-            int i12 = aligned ? 5 : 1;
-            int i13 = aligned ? 6 : 1;
-            int i14 = aligned ? 6 : 1;
-            int i15 = aligned ? 6 : 1;
+            int padInstrument = aligned ? 9 : 1;
+            int padTimeField = aligned ? 9 : 1;
+            int padNitrateUM = aligned ? 9 : 1;
+            int padNitrateMG = aligned ? 9 : 1;
+            int padErrorFit = aligned ? 8 : 1;
+            int padLampTemp = aligned ? 5 : 1;
+            int padSpecTemp = aligned ? 5 : 1;
+            int padLampTime = aligned ? 8 : 1;
+            int padHumidity = aligned ? 4 : 1;
+            int padVolt12 = aligned ? 5 : 1;
+            int padVoltReg = aligned ? 5 : 1;
+            int padVoltMain = aligned ? 5 : 1;
+            int padSpecAvg = aligned ? 6 : 1;
+            int padDarkAvg = aligned ? 6 : 1;
+            int padChannel = aligned ? 6 : 1;
 
             if (humanreadable)
             {
@@ -401,24 +401,24 @@ namespace UnpackerV3
                 outFile.WriteLine();
 
                 StringBuilder header = new StringBuilder(512);
-                header.Append("Instrument".PadLeft(i1) + separator);
-                header.Append("Timefield".PadLeft(i2) + separator);
-                header.Append("NitrateUM".PadLeft(i3) + separator);
-                header.Append("NitrateMG".PadLeft(i4) + separator);
-                header.Append("FitError".PadLeft(i5) + separator);
-                header.Append("LampT".PadLeft(i6) + separator);
-                header.Append("SpecT".PadLeft(i7) + separator);
-                header.Append("LampTime".PadLeft(i8) + separator);
-                header.Append("Hum".PadLeft(i9) + separator);
-                header.Append("Vlt12".PadLeft(i10) + separator);
-                header.Append("VltRg".PadLeft(i11) + separator);
-                header.Append("VltMn".PadLeft(i12) + separator);
-                header.Append("SpecAv".PadLeft(i13) + separator);
-                header.Append("DarkAv".PadLeft(i14) + separator);
+                header.Append("Instrument".PadLeft(padInstrument) + separator);
+                header.Append("Timefield".PadLeft(padTimeField) + separator);
+                header.Append("NitrateUM".PadLeft(padNitrateUM) + separator);
+                header.Append("NitrateMG".PadLeft(padNitrateMG) + separator);
+                header.Append("FitError".PadLeft(padErrorFit) + separator);
+                header.Append("LampT".PadLeft(padLampTemp) + separator);
+                header.Append("SpecT".PadLeft(padSpecTemp) + separator);
+                header.Append("LampTime".PadLeft(padLampTime) + separator);
+                header.Append("Hum".PadLeft(padHumidity) + separator);
+                header.Append("Vlt12".PadLeft(padVolt12) + separator);
+                header.Append("VltRg".PadLeft(padVoltReg) + separator);
+                header.Append("VltMn".PadLeft(padVoltMain) + separator);
+                header.Append("SpecAv".PadLeft(padSpecAvg) + separator);
+                header.Append("DarkAv".PadLeft(padDarkAvg) + separator);
                 for (int ch = 1; ch <= SUNA_V1_CHANNELS; ch++)
                 {
                     string channelName = "Ch" + ch.ToString("D1");
-                    header.Append(channelName.PadLeft(i15) + separator);
+                    header.Append(channelName.PadLeft(padChannel) + separator);
                 }
                 header.Append("ChkSum");
 
@@ -488,23 +488,23 @@ namespace UnpackerV3
                 serial_no = Converter.GetString(name, 0, SUNA_NAME_SIZE);
 
                 StringBuilder lineout = new StringBuilder(512);
-                lineout.Append(serial_no.PadLeft(i1) + separator);
-			    lineout.Append(frame.TIMEFIELD.ToString("F3").PadLeft(i2) + separator);
-			    lineout.Append(frame.NITRATE_UM.ToString("F6").PadLeft(i3) + separator);
-			    lineout.Append(frame.NITRATE_MG.ToString("F6").PadLeft(i4) + separator);
-			    lineout.Append(frame.ERRORFIT.ToString("F6").PadLeft(i5) + separator);
-			    lineout.Append(frame.T_LAMP.ToString("F1").PadLeft(i6) + separator);
-			    lineout.Append(frame.T_SPEC.ToString("F1").PadLeft(i7) + separator);
-                lineout.Append(frame.LAMP_TIME.ToString("D1").PadLeft(i8) + separator);
-			    lineout.Append(frame.HUMIDITY.ToString("F1").PadLeft(i9) + separator);
-			    lineout.Append(frame.VOLT_12.ToString("F2").PadLeft(i10) + separator);
-			    lineout.Append(frame.VOLT_REG.ToString("F2").PadLeft(i11) + separator);
-			    lineout.Append(frame.VOLT_MAIN.ToString("F2").PadLeft(i12) + separator);
-			    lineout.Append(frame.SPEC_AVG.ToString("D1").PadLeft(i13) + separator);
-			    lineout.Append(frame.DARK_AVG.ToString("D1").PadLeft(i14) + separator);
+                lineout.Append(serial_no.PadLeft(padInstrument) + separator);
+			    lineout.Append(frame.TIMEFIELD.ToString("F3").PadLeft(padTimeField) + separator);
+			    lineout.Append(frame.NITRATE_UM.ToString("F6").PadLeft(padNitrateUM) + separator);
+			    lineout.Append(frame.NITRATE_MG.ToString("F6").PadLeft(padNitrateMG) + separator);
+			    lineout.Append(frame.ERRORFIT.ToString("F6").PadLeft(padErrorFit) + separator);
+			    lineout.Append(frame.T_LAMP.ToString("F1").PadLeft(padLampTemp) + separator);
+			    lineout.Append(frame.T_SPEC.ToString("F1").PadLeft(padSpecTemp) + separator);
+                lineout.Append(frame.LAMP_TIME.ToString("D1").PadLeft(padLampTime) + separator);
+			    lineout.Append(frame.HUMIDITY.ToString("F1").PadLeft(padHumidity) + separator);
+			    lineout.Append(frame.VOLT_12.ToString("F2").PadLeft(padVolt12) + separator);
+			    lineout.Append(frame.VOLT_REG.ToString("F2").PadLeft(padVoltReg) + separator);
+			    lineout.Append(frame.VOLT_MAIN.ToString("F2").PadLeft(padVoltMain) + separator);
+			    lineout.Append(frame.SPEC_AVG.ToString("D1").PadLeft(padSpecAvg) + separator);
+			    lineout.Append(frame.DARK_AVG.ToString("D1").PadLeft(padDarkAvg) + separator);
 			    for (int i=0;i<SUNA_V1_CHANNELS;i++)
                 {
-				    lineout.Append(frame.CHANNEL[i].ToString("D1").PadLeft(i15) + separator);
+				    lineout.Append(frame.CHANNEL[i].ToString("D1").PadLeft(padChannel) + separator);
                 }
 			    // The checksum is appended after the last separator as " 0x" plus two hex digits.
 			    lineout.Append(" 0x" + frame.CHECKSUM.ToString("X2"));
@@ -530,36 +530,36 @@ namespace UnpackerV3
             SUNA_V2_BINARY_FRAME frame = new SUNA_V2_BINARY_FRAME(0);
             bool aligned = ((true == humanreadable) && (separator == " "));
             // The instrument column is as wide as the name field, 10 characters.
-            int i1 = aligned ? SUNA_NAME_SIZE : 1;
-            int i2 = aligned ? 9 : 1;
-            int i3 = aligned ? 9 : 1;
-            int i4 = aligned ? 12 : 1;
-            int i5 = aligned ? 12 : 1;
-            int i6 = aligned ? 12 : 1;
-            int i7 = aligned ? 12 : 1;
-            int i8 = aligned ? 12 : 1;
-            int i9 = aligned ? 9 : 1;
-            int i10 = aligned ? 9 : 1;
-            int i11 = aligned ? 9 : 1;
-            int i12 = aligned ? 9 : 1;
-            int i13 = aligned ? 9 : 1;
-            int i14 = aligned ? 9 : 1;
-            int i15 = aligned ? 9 : 1;
-            int i16 = aligned ? 9 : 1;
-            int i17 = aligned ? 9 : 1;
-            int i18 = aligned ? 9 : 1;
-            int i19 = aligned ? 9 : 1;
-            int i20 = aligned ? 9 : 1;
-            int i21 = aligned ? 12 : 1;
-            int i22 = aligned ? 12 : 1;
-            int i23 = aligned ? 12 : 1;
-            int i24 = aligned ? 12 : 1;
-            int i25 = aligned ? 12 : 1;
-            int i26 = aligned ? 9 : 1;
-            int i27 = aligned ? 12 : 1;
-            int i28 = aligned ? 9 : 1;
-            int i29 = aligned ? 12 : 1;
-            int i30 = aligned ? 5 : 1;
+            int padInstrument = aligned ? SUNA_NAME_SIZE : 1;
+            int padDateField = aligned ? 9 : 1;
+            int padTimeField = aligned ? 9 : 1;
+            int padNitrateConcentration = aligned ? 12 : 1;
+            int padNitrogenInNitrate = aligned ? 12 : 1;
+            int padAbsorbanceAt254 = aligned ? 12 : 1;
+            int padAbsorbanceAt350 = aligned ? 12 : 1;
+            int padBromideTrace = aligned ? 12 : 1;
+            int padSpectrumAverage = aligned ? 9 : 1;
+            int padDarkValueUsedForFit = aligned ? 9 : 1;
+            int padIntegrationTimeFactor = aligned ? 9 : 1;
+            int padInternalTemperature = aligned ? 9 : 1;
+            int padSpectrometerTemperature = aligned ? 9 : 1;
+            int padLampTemperature = aligned ? 9 : 1;
+            int padCumulativeLampOntime = aligned ? 9 : 1;
+            int padRelativeHumidity = aligned ? 9 : 1;
+            int padMainVoltage = aligned ? 9 : 1;
+            int padLampVoltage = aligned ? 9 : 1;
+            int padInternalVoltage = aligned ? 9 : 1;
+            int padMainCurrent = aligned ? 9 : 1;
+            int padFitAux1 = aligned ? 12 : 1;
+            int padFitAux2 = aligned ? 12 : 1;
+            int padFitBase1 = aligned ? 12 : 1;
+            int padFitBase2 = aligned ? 12 : 1;
+            int padFitRMSE = aligned ? 12 : 1;
+            int padCTDTime = aligned ? 9 : 1;
+            int padCTDSalinity = aligned ? 12 : 1;
+            int padCTDTemperature = aligned ? 9 : 1;
+            int padCTDPressure = aligned ? 12 : 1;
+            int padSpectrum = aligned ? 5 : 1;
 
             if (humanreadable)
             {
@@ -568,39 +568,39 @@ namespace UnpackerV3
                 outFile.WriteLine();
 
                 StringBuilder header = new StringBuilder(512);
-                header.Append("Instrument".PadLeft(i1) + separator);
-                header.Append("YYYYddd".PadLeft(i2) + separator);
-                header.Append("HH.hhhhhh".PadLeft(i3) + separator);
-                header.Append("NitConcentra".PadLeft(i4) + separator);
-                header.Append("NitInNitrate".PadLeft(i5) + separator);
-                header.Append("Absorban@254".PadLeft(i6) + separator);
-                header.Append("Absorban@350".PadLeft(i7) + separator);
-                header.Append("BromideTrace".PadLeft(i8) + separator);
-                header.Append("SpectrAvg".PadLeft(i9) + separator);
-                header.Append("DkVal4Fit".PadLeft(i10) + separator);
-                header.Append("IntTimFac".PadLeft(i11) + separator);
-                header.Append("InternTmp".PadLeft(i12) + separator);
-                header.Append("SpectrTmp".PadLeft(i13) + separator);
-                header.Append("LampTempe".PadLeft(i14) + separator);
-                header.Append("CumLampTm".PadLeft(i15) + separator);
-                header.Append("RelHumidi".PadLeft(i16) + separator);
-                header.Append("MainVolta".PadLeft(i17) + separator);
-                header.Append("LampVolta".PadLeft(i18) + separator);
-                header.Append("IntVoltag".PadLeft(i19) + separator);
-                header.Append("MainCurre".PadLeft(i20) + separator);
-                header.Append("FitAux1".PadLeft(i21) + separator);
-                header.Append("FitAux2".PadLeft(i22) + separator);
-                header.Append("FitBase1".PadLeft(i23) + separator);
-                header.Append("FitBase2".PadLeft(i24) + separator);
-                header.Append("FitRMSE".PadLeft(i25) + separator);
-                header.Append("CTDTime".PadLeft(i26) + separator);
-                header.Append("CTDSalinity".PadLeft(i27) + separator);
-                header.Append("CTDTmptur".PadLeft(i28) + separator);
-                header.Append("CTDPressure".PadLeft(i29) + separator);
+                header.Append("Instrument".PadLeft(padInstrument) + separator);
+                header.Append("YYYYddd".PadLeft(padDateField) + separator);
+                header.Append("HH.hhhhhh".PadLeft(padTimeField) + separator);
+                header.Append("NitConcentra".PadLeft(padNitrateConcentration) + separator);
+                header.Append("NitInNitrate".PadLeft(padNitrogenInNitrate) + separator);
+                header.Append("Absorban@254".PadLeft(padAbsorbanceAt254) + separator);
+                header.Append("Absorban@350".PadLeft(padAbsorbanceAt350) + separator);
+                header.Append("BromideTrace".PadLeft(padBromideTrace) + separator);
+                header.Append("SpectrAvg".PadLeft(padSpectrumAverage) + separator);
+                header.Append("DkVal4Fit".PadLeft(padDarkValueUsedForFit) + separator);
+                header.Append("IntTimFac".PadLeft(padIntegrationTimeFactor) + separator);
+                header.Append("InternTmp".PadLeft(padInternalTemperature) + separator);
+                header.Append("SpectrTmp".PadLeft(padSpectrometerTemperature) + separator);
+                header.Append("LampTempe".PadLeft(padLampTemperature) + separator);
+                header.Append("CumLampTm".PadLeft(padCumulativeLampOntime) + separator);
+                header.Append("RelHumidi".PadLeft(padRelativeHumidity) + separator);
+                header.Append("MainVolta".PadLeft(padMainVoltage) + separator);
+                header.Append("LampVolta".PadLeft(padLampVoltage) + separator);
+                header.Append("IntVoltag".PadLeft(padInternalVoltage) + separator);
+                header.Append("MainCurre".PadLeft(padMainCurrent) + separator);
+                header.Append("FitAux1".PadLeft(padFitAux1) + separator);
+                header.Append("FitAux2".PadLeft(padFitAux2) + separator);
+                header.Append("FitBase1".PadLeft(padFitBase1) + separator);
+                header.Append("FitBase2".PadLeft(padFitBase2) + separator);
+                header.Append("FitRMSE".PadLeft(padFitRMSE) + separator);
+                header.Append("CTDTime".PadLeft(padCTDTime) + separator);
+                header.Append("CTDSalinity".PadLeft(padCTDSalinity) + separator);
+                header.Append("CTDTmptur".PadLeft(padCTDTemperature) + separator);
+                header.Append("CTDPressure".PadLeft(padCTDPressure) + separator);
                 for (int ch = 1; ch <= SUNA_V2_CHANNELS; ch++)
                 {
                     string channelName = "Ch" + ch.ToString("D1");
-                    header.Append(channelName.PadLeft(i30) + separator);
+                    header.Append(channelName.PadLeft(padSpectrum) + separator);
                 }
                 header.Append("CkSum");
 
@@ -667,38 +667,38 @@ namespace UnpackerV3
                 serial_no = Converter.GetString(name, 0, SUNA_NAME_SIZE);
 
                 StringBuilder lineout = new StringBuilder(512);
-                lineout.Append(serial_no.PadLeft(i1) + separator);
-                lineout.Append(frame.DateField.ToString("D1").PadLeft(i2) + separator);
-			    lineout.Append(frame.TimeField.ToString("F6").PadLeft(i3) + separator);
-                lineout.Append(frame.NitrateConcentration.ToString("F6").PadLeft(i4) + separator);
-			    lineout.Append(frame.NitrogenInNitrate.ToString("F6").PadLeft(i5) + separator);
-			    lineout.Append(frame.AbsorbanceAt254.ToString("F6").PadLeft(i6) + separator);
-			    lineout.Append(frame.AbsorbanceAt350.ToString("F6").PadLeft(i7) + separator);
-                lineout.Append(frame.BromideTrace.ToString("F6").PadLeft(i8) + separator);
-			    lineout.Append(frame.SpectrumAverage.ToString("D1").PadLeft(i9) + separator);
-			    lineout.Append(frame.DarkValueUsedForFit.ToString("D1").PadLeft(i10) + separator);
-			    lineout.Append(frame.IntegrationTimeFactor.ToString("D1").PadLeft(i11) + separator);
-			    lineout.Append(frame.InternalTemperature.ToString("F2").PadLeft(i12) + separator);
-			    lineout.Append(frame.SpectrometerTemperature.ToString("F2").PadLeft(i13) + separator);
-			    lineout.Append(frame.LampTemperature.ToString("F2").PadLeft(i14) + separator);
-			    lineout.Append(frame.CumulativeLampOntime.ToString("D1").PadLeft(i15) + separator);
-			    lineout.Append(frame.RelativeHumidity.ToString("F2").PadLeft(i16) + separator);
-			    lineout.Append(frame.MainVoltage.ToString("F2").PadLeft(i17) + separator);
-                lineout.Append(frame.LampVoltage.ToString("F2").PadLeft(i18) + separator);
-			    lineout.Append(frame.InternalVoltage.ToString("F2").PadLeft(i19) + separator);
-                lineout.Append(frame.MainCurrent.ToString("F2").PadLeft(i20) + separator);
-                lineout.Append(frame.FitAux1.ToString("F6").PadLeft(i21) + separator);
-                lineout.Append(frame.FitAux2.ToString("F6").PadLeft(i22) + separator);
-                lineout.Append(frame.FitBase1.ToString("F6").PadLeft(i23) + separator);
-                lineout.Append(frame.FitBase2.ToString("F6").PadLeft(i24) + separator);
-                lineout.Append(frame.FitRMSE.ToString("F6").PadLeft(i25) + separator);
-                lineout.Append(frame.CTDTime.ToString("D1").PadLeft(i26) + separator);
-                lineout.Append(frame.CTDSalinity.ToString("F6").PadLeft(i27) + separator);
-                lineout.Append(frame.CTDTemperature.ToString("F2").PadLeft(i28) + separator);
-                lineout.Append(frame.CTDPressure.ToString("F6").PadLeft(i29) + separator);
+                lineout.Append(serial_no.PadLeft(padInstrument) + separator);
+                lineout.Append(frame.DateField.ToString("D1").PadLeft(padDateField) + separator);
+			    lineout.Append(frame.TimeField.ToString("F6").PadLeft(padTimeField) + separator);
+                lineout.Append(frame.NitrateConcentration.ToString("F6").PadLeft(padNitrateConcentration) + separator);
+			    lineout.Append(frame.NitrogenInNitrate.ToString("F6").PadLeft(padNitrogenInNitrate) + separator);
+			    lineout.Append(frame.AbsorbanceAt254.ToString("F6").PadLeft(padAbsorbanceAt254) + separator);
+			    lineout.Append(frame.AbsorbanceAt350.ToString("F6").PadLeft(padAbsorbanceAt350) + separator);
+                lineout.Append(frame.BromideTrace.ToString("F6").PadLeft(padBromideTrace) + separator);
+			    lineout.Append(frame.SpectrumAverage.ToString("D1").PadLeft(padSpectrumAverage) + separator);
+			    lineout.Append(frame.DarkValueUsedForFit.ToString("D1").PadLeft(padDarkValueUsedForFit) + separator);
+			    lineout.Append(frame.IntegrationTimeFactor.ToString("D1").PadLeft(padIntegrationTimeFactor) + separator);
+			    lineout.Append(frame.InternalTemperature.ToString("F2").PadLeft(padInternalTemperature) + separator);
+			    lineout.Append(frame.SpectrometerTemperature.ToString("F2").PadLeft(padSpectrometerTemperature) + separator);
+			    lineout.Append(frame.LampTemperature.ToString("F2").PadLeft(padLampTemperature) + separator);
+			    lineout.Append(frame.CumulativeLampOntime.ToString("D1").PadLeft(padCumulativeLampOntime) + separator);
+			    lineout.Append(frame.RelativeHumidity.ToString("F2").PadLeft(padRelativeHumidity) + separator);
+			    lineout.Append(frame.MainVoltage.ToString("F2").PadLeft(padMainVoltage) + separator);
+                lineout.Append(frame.LampVoltage.ToString("F2").PadLeft(padLampVoltage) + separator);
+			    lineout.Append(frame.InternalVoltage.ToString("F2").PadLeft(padInternalVoltage) + separator);
+                lineout.Append(frame.MainCurrent.ToString("F2").PadLeft(padMainCurrent) + separator);
+                lineout.Append(frame.FitAux1.ToString("F6").PadLeft(padFitAux1) + separator);
+                lineout.Append(frame.FitAux2.ToString("F6").PadLeft(padFitAux2) + separator);
+                lineout.Append(frame.FitBase1.ToString("F6").PadLeft(padFitBase1) + separator);
+                lineout.Append(frame.FitBase2.ToString("F6").PadLeft(padFitBase2) + separator);
+                lineout.Append(frame.FitRMSE.ToString("F6").PadLeft(padFitRMSE) + separator);
+                lineout.Append(frame.CTDTime.ToString("D1").PadLeft(padCTDTime) + separator);
+                lineout.Append(frame.CTDSalinity.ToString("F6").PadLeft(padCTDSalinity) + separator);
+                lineout.Append(frame.CTDTemperature.ToString("F2").PadLeft(padCTDTemperature) + separator);
+                lineout.Append(frame.CTDPressure.ToString("F6").PadLeft(padCTDPressure) + separator);
 			    for (int i=0;i<SUNA_V2_CHANNELS;i++)
                 {
-				    lineout.Append(frame.Spectrum[i].ToString("D1").PadLeft(i30) + separator);
+				    lineout.Append(frame.Spectrum[i].ToString("D1").PadLeft(padSpectrum) + separator);
                 }
 			    lineout.Append(" 0x" + frame.CheckSum.ToString("X2"));
 
